@@ -1,0 +1,10 @@
+namespace FENTEDOR {
+    /// <summary>
+    /// None is value 0, so it is the default for unset fields.
+    /// </summary>
+    public enum ChargeType {
+        None,
+        Motor,
+        Weapons
+    }
+}

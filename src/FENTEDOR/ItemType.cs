@@ -1,0 +1,12 @@
+namespace FENTEDOR
+{
+    /// <summary>
+    /// None is value 0, so it is the default for unset fields.
+    /// </summary>
+    public enum ItemType
+    {
+        None,
+        Weapon,
+        Buff
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENTEDOR {
+    /// <summary>
+    /// SingleClick is value 0, so it is the default for unset fields.
+    /// </summary>
+    public enum NavType {
+        SingleClick,
+        ClickAndDrag
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Martian
+{
+    public class RandomSound : MonoBehaviour
+    {
+        public SoundType type;
+
+        void Start()
+        {
+            // Needs an AudioSource on this object; the sound is chosen once, on Start.
+            AudioSource source = GetComponent<AudioSource>();
+            Game.s.playRandomSoundtype(type, source);
+        }
+    }
+}
