@@ -146,7 +146,7 @@ namespace FENTEDOR
 
 		void allBotsFinishedTurn ()
 		{
-			if(GameManagerSquad.s.gameTitle != GameModeTitle.BlackMarket) // Don't wait at black market
+			if(GameManagerSquad.s.gameTitle != GameManagerSquad.GameTitle.BlackMarket) // Don't wait at black market
 			{
 				StartCoroutine(doAllBotsFinishedTurn());
 			}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Martian;
 
 namespace FENTEDOR
 {
@@ -12,6 +13,8 @@ namespace FENTEDOR
         [System.NonSerialized] public bool isInGarage = false;
 
         public bool isSingleplayer => !isMultiplayer;
+        public bool hasClient => client != null && client.curEntity;
+        public bool isInLobby => SceneManager.GetActiveScene().name == GameData.s.settings.lobbySceneName;
 
         void Awake()
         {
@@ -24,6 +27,27 @@ namespace FENTEDOR
             cam = Camera.main;
             // Requires GameData.s to exist before this Awake runs, or the settings lookup throws.
             isInGarage = SceneManager.GetActiveScene().name == GameData.s.settings.garageSceneName;
+        }
+
+        // Shown and free when true, hidden and locked when false.
+        public void setCursor(bool isVisible)
+        {
+            Cursor.visible = isVisible;
+            Cursor.lockState = isVisible ? CursorLockMode.None : CursorLockMode.Locked;
+        }
+
+        // Plays one of the clips the settings hold for that type; a type without clips plays nothing.
+        public void playRandomSoundtype(SoundType type, AudioSource source)
+        {
+            foreach (SoundClips sc in GameData.s.settings.soundClips)
+            {
+                if (sc.type == type && sc.clips.Length > 0)
+                {
+                    source.clip = sc.clips[Random.Range(0, sc.clips.Length)];
+                    source.Play();
+                    return;
+                }
+            }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace FENTEDOR{
         
         public GameMode gameMode;
         public GameTitle gameTitle = GameTitle.MechSquad;
-        public enum GameTitle { SytaLor, MechSquad }
+        public enum GameTitle { SytaLor, MechSquad, Prototype, BlackMarket }
         public delegate void TurnChanger();
         
         [Header("Squad Mode")]
@@ -91,7 +91,7 @@ namespace FENTEDOR{
                 OnClientDeath.AddListener(() => missionFailed());
             }
 
-            if( gameMode == GameMode.Multi && clientSquadContainer ) {
+            if( gameMode == GameMode.Squad && clientSquadContainer ) {
                 foreach( Transform child in clientSquadContainer ) {
                     if( child.gameObject.activeSelf ) {
                         Mech mech = child.GetComponent<Mech>();

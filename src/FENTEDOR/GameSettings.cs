@@ -3,6 +3,7 @@
 //   Used by GameManager (and maybe for Multiplayer configuration) 
 
 using UnityEngine;
+using Martian;
 
 namespace FENTEDOR {
 
@@ -28,6 +29,7 @@ namespace FENTEDOR {
         public LayerMask bulletLayerMask;
 
         public string garageSceneName = "Garage";
+        public string lobbySceneName = "Lobby";
         public string phpFolder = "php";
 
         public int maxPlayersPerRoom = 10;
@@ -47,5 +49,11 @@ namespace FENTEDOR {
 
         [Header( "Camera" )]
         public float dmgCamShakeCoef = 25;
+
+        [Header( "Sponsor" )]
+        public Sponsor targetSponsor;
+
+        [Header( "Sounds" )]
+        public SoundClips[] soundClips = new SoundClips[0];
     }
 }

@@ -53,8 +53,9 @@ namespace FENTEDOR {
             gridWidth = gridLayout.columns;
             gridHeight = gridLayout.rows;
 
-            // Order of children sets slot indices, matching each slot's sibling index.
-            slots = GetComponentsInChildren<LabEquipSlot>();
+            // Order of children sets slot indices, matching each slot's sibling index. Inactive slots
+            // count too: LabManager inits the grids of the hidden mechs' panels.
+            slots = GetComponentsInChildren<LabEquipSlot>( true );
 
             occupiedSlots = new bool[slots.Length];
         }

@@ -75,22 +75,23 @@ namespace FENTEDOR
 
 			curUpgradeIncrements = PlayerPrefs.GetInt(abilities.nickname + statType.ToString());
 
+			// baseAmt is this mech's own value, without upgrades; the step is sized from it.
 			switch(statType)
 			{
-				case StatType.Health : curVal = MaxHealth; 	limit = abilities.HealthUpgradeLimit; break;
-				case StatType.Armor : curVal = Armor; 		limit = abilities.ArmorUpgradeLimit; break;
-				case StatType.HeatResistance : curVal = HeatArmor; 		limit = abilities.HeatArmorUpgradeLimit; break;
-				// MaxDistance takes the health upgrade limit.
-				case StatType.MaxDistance: curVal = maxTravelDist; 		limit = abilities.HealthUpgradeLimit; break;
+				case StatType.Health : baseAmt = abilities.MaxHealth; 	limit = abilities.HealthUpgradeLimit; break;
+				case StatType.Armor : baseAmt = abilities.Armor; 		limit = abilities.ArmorUpgradeLimit; break;
+				case StatType.HeatResistance : baseAmt = abilities.HeatArmor; 		limit = abilities.HeatArmorUpgradeLimit; break;
+				case StatType.MaxDistance: baseAmt = abilities.maxTravelDist; 		limit = abilities.TravelDistUpgradeLimit; break;
 			}
-			// baseAmt is computed before incrementAmount is refreshed, so it can already include
-			// saved upgrades sized from the previous mech's step.
-			baseAmt = curVal; 
 			UpdateSlider();
 		}
 
 		void UpdateSlider()
 		{
+			// Upgrade steps split the distance from the base value to the limit evenly. For
+			// example, base 100, limit 180 and 8 steps give 10 per step.
+			incrementAmount = (limit-baseAmt)/numIncrements;
+
 			switch(statType)
 			{
 				case StatType.Health : curVal = MaxHealth; 		break;
@@ -105,9 +106,6 @@ namespace FENTEDOR
 			// displays as 40 / 100.
 			if(limit == 1) topRangeVal = 100;
 
-			// Upgrade steps split the distance from the base value to the limit evenly. For
-			// example, base 100, limit 180 and 8 steps give 10 per step.
-			incrementAmount = (limit-baseAmt)/numIncrements;
 			slider.value = curVal / limit;
 			statProgressTxt.text = Mathf.Round(curVal * topRangeVal) + " / " + Mathf.Round(limit * topRangeVal);
 		}

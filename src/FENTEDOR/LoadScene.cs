@@ -7,6 +7,16 @@ namespace FENTEDOR {
 	//it combines everything into a single class
 	//-1 is quit
 	public class LoadScene : MonoBehaviour {
+		public static LoadScene s;
+
+		void Awake () {
+			s = this;
+		}
+
+		public void loadSceneName (string sceneName) {
+			SceneManager.LoadScene(sceneName);
+		}
+
 		public void loadNextScene (float delay) {
 			Invoke("doLoadNextScene", delay);
 		}

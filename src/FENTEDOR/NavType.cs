@@ -1,9 +1,9 @@
 namespace FENTEDOR {
     /// <summary>
-    /// SingleClick is value 0, so it is the default for unset fields.
+    /// BlinkClick is value 0, so it is the default for unset fields.
     /// </summary>
     public enum NavType {
-        SingleClick,
+        BlinkClick,
         ClickAndDrag
     }
 }

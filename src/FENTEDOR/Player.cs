@@ -24,6 +24,9 @@ namespace FENTEDOR
 
 		[System.NonSerialized] public bool isInited;
 
+		public bool isAlive => curEntity && curEntity.isAlive;
+		public Transform tf => curEntity.tf;
+
         /// <summary>
         /// Must run before the player is handed to PlayerEntity.insertPlayer, which refuses a
         /// player whose isInited is false.

@@ -38,7 +38,10 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void Update(){
-		if(navType == NavType.Mouse){
+		if(navType == NavType.Keys){
+			steer(Input.GetAxis("Horizontal"), Input.GetAxisRaw("Horizontal"));
+			drive(Input.GetAxis("Vertical"), Input.GetAxisRaw("Vertical"));
+		}else if(navType == NavType.Mouse){
 			
 			RaycastHit hit;
 			if(Physics.Raycast(PlayerCamera.s.cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, walkableArea)){

@@ -69,6 +69,7 @@ namespace FENTEDOR
         protected float driveInputRaw;
 
 		protected Weapon holdingWeapon;
+		public Gun gun { get { return holdingWeapon as Gun; } }
 
 		protected bool inited;
 		[System.NonSerialized] public float totalDmgDealt;
@@ -436,13 +437,39 @@ namespace FENTEDOR
 
 		public bool isInLineOfSightFrom(Vector3 fromPos, float maxDist = 0)
 		{
-            return true;
+			SphereCollider sightCol = sightTF.GetComponent<SphereCollider>();
+			RaycastHit hit;
+			return Physics.SphereCast(fromPos, sightCol ? sightCol.radius : 0, sightTF.position - fromPos, out hit,
+					(maxDist > 0) ? maxDist : Mathf.Infinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore) &&
+				isPlayerEntityLayer(hit.collider.gameObject.layer);
+		}
+
+		public void suckOrb(Martian.Orb orb)
+		{
+			addHealth(orb.replenishHealth);
+			turboCoef += orb.replenishTurbo;
+		}
+
+		protected virtual void Update()
+		{
+			// A gun held without a gunventory (the client's car) fires while the mouse button is
+			// held; after gun.reset() it waits for the button's release first.
+			if (gun && Input.GetMouseButtonUp(0)) gun.waitForRelease = false;
+
+			isFiringGun = gun && !gunventory && hasPlayer && player.isClient && isControllable() &&
+				Input.GetMouseButton(0) && !gun.waitForRelease;
+
+			if (isFiringGun)
+			{
+				gun.aimPos = tf.position + tf.forward * gun.gunSettings.maxRange;
+				gun.controller.fire();
+			}
 		}
 
 		protected void OnTriggerEnter (Collider other)
 		{
 			if (!isAlive) return;
-			if (GameManagerSquad.s.gameTitle == GameTitle.Prototype) return;
+			if (GameManagerSquad.s.gameTitle == GameManagerSquad.GameTitle.Prototype) return;
 
 			var item = other.transform.GetComponentInParent <Item>();
 
@@ -512,7 +539,7 @@ namespace FENTEDOR
 
 				print(this + "   " + ownerPlayer.nickname + " DIED!");
 
-				if (GameManagerSquad.s.gameTitle == GameTitle.Prototype && this.tag == "Enemy")
+				if (GameManagerSquad.s.gameTitle == GameManagerSquad.GameTitle.Prototype && this.tag == "Enemy")
 					Destroy(this.gameObject);
 			}
 		}

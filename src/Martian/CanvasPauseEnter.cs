@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using FENTEDOR;
 using UnityEngine;
 using UnityEngine.UI;
 

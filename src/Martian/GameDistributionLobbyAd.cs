@@ -1,3 +1,4 @@
+using FENTEDOR;
 using UnityEngine;
 using GameDistributionNet;
 

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace FENTEDOR {
+	/// <summary>
+	/// Keeps its UI object at followTF.
+	/// </summary>
+	public class UIFollowObj : MonoBehaviour {
+		public Transform followTF;
+
+		void LateUpdate() {
+			if (followTF) transform.position = followTF.position;
+		}
+	}
+}

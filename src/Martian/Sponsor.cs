@@ -1,0 +1,9 @@
+namespace Martian
+{
+    public enum Sponsor
+    {
+        None,
+        CrazyGames,
+        GameDistribution
+    }
+}
