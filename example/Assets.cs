@@ -88,7 +88,6 @@ namespace Example {
 
         public static RectTransform Rect(GameObject go) => go.AddComponent<RectTransform>();
 
-        // Sets a field or property by name if the object's class has it (kept for the scenes that use it).
         public static void Put(object target, string member, object value) {
             const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             var t = target.GetType();

@@ -9,6 +9,7 @@ namespace Example {
             var settings = Assets.settings;
             if (!settings.nametagPrefab) settings.nametagPrefab = BattleParts.Nametag();
             settings.dmgCamShakeCoef = 25;
+            settings.alwaysShowNicknames = true;
             var game = Kit.Obj("Game");
             Kit.Add<GameData>(game, g => g.settings = settings);
             Kit.Add<Game>(game);

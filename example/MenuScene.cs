@@ -30,7 +30,6 @@ namespace Example {
             Kit.Btn("OK", panel.transform, () => menu.updateClientNickname(), "OK");
             Kit.Btn("Play", canvas.transform, () => load.loadNextScene(0), "Play");
             Kit.Btn("Quit", canvas.transform, () => load.loadScene(-1), "Quit");
-            panel.SetActive(false);
         }
     }
 }

@@ -91,6 +91,14 @@ namespace FENTEDOR
             EquipmentSettings.OnLoadoutChanged.AddListener(HandleLoudoutChange);
         }
 
+        void OnDestroy()
+        {
+            // The drag and loadout events are static: a Garage loaded again must not reach this one.
+            LabItem.OnReleaseDrag.RemoveListener(HandleReleaseDragLabItem);
+            LabItem.OnStartDrag.RemoveListener(HandleStartDragLabItem);
+            EquipmentSettings.OnLoadoutChanged.RemoveListener(HandleLoudoutChange);
+        }
+
         void HandleLoudoutChange()
         {
             print($"{this}HandleLoudoutChange");
@@ -242,6 +250,10 @@ namespace FENTEDOR
             // never leaves the previous mech's items behind.
             sharedEquipedSlotsGridBuffs.RemoveAllItems();
 
+            // The mech's guns are rebuilt from its saved assignments along with the icons (ShowItem),
+            // so each icon in an equip grid holds its gun.
+            foreach (var gc in curPentity.gunventory.gunControllers.ToArray()) curPentity.gunventory.UnEquipGun(gc.gun);
+
             unequipedSlotsGridWeapons.RemoveAllItems();
             inventoryContainerWeapons.DestroyChildren();
 
@@ -339,6 +351,9 @@ namespace FENTEDOR
                 labRect.localPosition = panelGrid.GetSlotPosAt(equipAssignment.slotIndex, true);
 
                 labRect.parent = originalRectParent;
+
+                if (equipAssignment.equipGridID != 0 && labItem.type == ItemType.Weapon)
+                    labItem.Equip(curPentity.gunventory.EquipGun(labItem.itemPrefab, equipAssignment.slotHolderType, equipAssignment.slotIndex), curModelID);
             }
             else
             {
