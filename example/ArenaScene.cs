@@ -35,24 +35,28 @@ namespace Example {
             car.tag = "Player"; car.layer = LayerMask.NameToLayer("Player");
             Kit.Add<Rigidbody>(car);
             Kit.Add<PhotonView>(car);
+            var gun = Host.Prefab("Gun");
+            var gs = Kit.Asset<GunSettings>("Blaster", g => { g.nickname = "Blaster"; g.maxRange = 100; g.burstDuration = 0.1f; g.falloffRateCurve = new AnimationCurve(); });
+            var gc = Kit.Add<GunController>(gun, g => g.baseDmg = 20);
+            gc.gun = Kit.Add<Gun>(gun, g => { g.settings = gs; g.gunController = gc; });
             var c = Kit.Add<Car>(car, e => {
-                Fill(e); e.MaxSpeed = 30; e.speed = 1; e.steerSpeed = 2; e.turboCoef = 2;
+                Fill(e); e.autoPickupItems.Add(gc.gun); e.MaxSpeed = 30; e.speed = 1; e.steerSpeed = 2; e.turboCoef = 2;
                 e.bodyCol = car.GetComponent<Collider>(); e.EngineTrail = Kit.Obj("EngineTrail", car, new Vector3(0, 0.5f, -1.2f));
                 e.equipment = Kit.Asset<EquipmentSettings>("CarEquipment");
             });
             Kit.Add<PlayerController>(car);
-            Kit.Add<Martian.GameManager>(Kit.Obj("GameManager"), g => g.clientCar = c);
-
             var bot = Kit.Cube("EnemyBot", null, new Vector3(40, 0.5f, 40), Vector3.one);
             bot.tag = "Enemy"; bot.layer = LayerMask.NameToLayer("Enemy");
             Kit.Add<EnemyBot>(bot, e => { Fill(e); e.speed = 10; });
+            Kit.Add<Martian.GameManager>(Kit.Obj("GameManager"), g => g.clientCar = c);
+
 
             var orb = Host.Prefab("Orb");
             Kit.Add<Rigidbody>(orb, r => { r.useGravity = false; r.drag = 1; });
             Kit.Add<Orb>(orb, o => {
                 o.absorbSnds = new[] { new AudioClip("Absorb1", 2), new AudioClip("Absorb2", 2) };
                 o.explodeForce = 5; o.suckForce = 400; o.distThresh = 20; o.absorbDist = 4; o.deathDelay = 0.2f;
-                o.replenishHealth = 10; o.replenishTurbo = 10;
+                o.replenishHealth = 10; o.replenishTurbo = 0.1f;
             });
             var boom = Host.Prefab("Explosion");
             Kit.Add<AudioSource>(boom, a => a.playOnAwake = false);
@@ -113,7 +117,8 @@ namespace Example {
         }
 
         static Transform Mesh(string name, Transform parent, Vector3 pos, Material mat, Mesh mesh) {
-            var go = Kit.Obj(name, parent, pos);
+            var go = Kit.Obj(name, parent);
+            go.transform.localPosition = pos;
             Kit.Add<MeshFilter>(go, f => f.sharedMesh = mesh);
             Kit.Add<MeshRenderer>(go, r => r.sharedMaterial = mat);
             return go.transform;
@@ -125,7 +130,6 @@ namespace Example {
             return new Mesh { name = "Box", vertices = v, triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 } };
         }
 
-        // Serialized arrays and lists are never null in the engine's scenes: empty ones where a script left them unset.
         static void Fill(object o) {
             for (var t = o.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
