@@ -8,8 +8,10 @@ using Xunit;
 
 namespace Tests {
     public class GarageTests {
-        static void Open() {
+        // The Garage with nothing saved yet: the shipped assignments are cleared.
+        internal static void Open() {
             Assets.Reset();
+            foreach (var e in Assets.equipment) e.assignments.Clear();
             Play.Start("Garage");
             Play.Run("frames 3");
         }

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     public class Animator : Behaviour {
-        public float speed = 1;
-        public bool logWarnings = true, applyRootMotion;
+        public bool logWarnings = true;
         [System.NonSerialized] Dictionary<string, float> floats = new();
         [System.NonSerialized] Dictionary<string, bool> bools = new();
-        [System.NonSerialized] Dictionary<string, int> ints = new();
         public void SetTrigger(string name) => bools[name] = true;
         public void ResetTrigger(string name) => bools[name] = false;
         public bool GetBool(string name) => bools.TryGetValue(name, out var b) && b;
@@ -18,7 +16,5 @@ namespace UnityEngine {
             float cur = GetFloat(name);
             floats[name] = dampTime <= 0 ? v : cur + (v - cur) * Mathf.Min(1, deltaTime / dampTime);
         }
-        public int GetInteger(string name) => ints.TryGetValue(name, out var i) ? i : 0;
-        public void SetInteger(string name, int v) => ints[name] = v;
     }
 }

@@ -4,29 +4,19 @@ using System.Collections.Generic;
 namespace UnityEngine {
     public class AudioClip : Object {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
-        public int frequency { get; private set; } = 44100;
-        public AudioClip(string name, float length) { this.name = name; this.length = length; samples = (int)(length * frequency); }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip(name, frequency > 0 ? (float)lengthSamples / frequency : 0) { samples = lengthSamples, channels = channels, frequency = frequency };
+        public AudioClip(string name, float length) { this.name = name; this.length = length; }
     }
 
     public class AudioSource : Behaviour {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, spatialBlend;
-        public bool loop, playOnAwake = true, mute;
+        public float volume = 1;
+        public bool playOnAwake = true;
         [System.NonSerialized] float left;
-        [System.NonSerialized] bool paused;
-        [System.NonSerialized] internal bool temporary;
+        [System.NonSerialized] bool temporary;
         [System.NonSerialized] List<(AudioClip clip, float left)> shots = new();
-        public bool isPlaying => (left > 0 && !paused) || shots.Count > 0;
-        public float time => clip != null && left > 0 ? clip.length - left : 0;
-        internal AudioClip playingClip => left > 0 && !paused ? clip : shots.Count > 0 ? shots[shots.Count - 1].clip : null;
-        public void Play() { paused = false; left = clip != null ? Mathf.Max(clip.length, 1e-4f) : 0; }
-        public void Stop() { left = 0; paused = false; shots.Clear(); }
-        public void Pause() => paused = true;
-        public void UnPause() => paused = false;
+        public bool isPlaying => left > 0 || shots.Count > 0;
+        public void Play() => left = clip != null ? Mathf.Max(clip.length, 1e-4f) : 0;
+        public void Stop() { left = 0; shots.Clear(); }
         public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (c != null) shots.Add((c, Mathf.Max(c.length, 1e-4f))); }
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1) {
             if (c == null) return;
@@ -40,7 +30,7 @@ namespace UnityEngine {
         void OnDisable() => Stop();
         void Update() {
             float dt = Time.unscaledDeltaTime;
-            if (left > 0 && !paused && (left -= dt) <= 0) left = loop && clip != null ? clip.length + left : 0;
+            if (left > 0) left -= dt;
             for (int i = shots.Count - 1; i >= 0; i--) if ((shots[i] = (shots[i].clip, shots[i].left - dt)).left <= 0) shots.RemoveAt(i);
             if (temporary && !isPlaying) Destroy(gameObject);
         }
@@ -48,6 +38,5 @@ namespace UnityEngine {
 
     public class AudioListener : Behaviour {
         public static float volume = 1;
-        public static bool pause;
     }
 }

@@ -3,8 +3,6 @@ namespace UnityEngine {
     public class Camera : Behaviour {
         public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public static Camera main {
             get {
@@ -25,8 +23,6 @@ namespace UnityEngine {
         public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         Vector3 ViewDir(Vector3 v) => new Vector3((v.x * 2 - 1) * TanHalf * aspect, (v.y * 2 - 1) * TanHalf, 1);
-        public Vector3 ViewportToWorldPoint(Vector3 v) => transform.position + transform.rotation * (ViewDir(v) * v.z);
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
         public Ray ViewportPointToRay(Vector3 v) {
             Vector3 d = transform.rotation * ViewDir(v);
             return new Ray(transform.position + d * nearClipPlane, d);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
     public class Component : Object {
@@ -13,26 +12,13 @@ namespace UnityEngine {
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public bool TryGetComponent<T>(out T c) => go.TryGetComponent(out c);
-        public Component[] GetComponents(Type t) => go.GetComponents(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component GetComponentInChildren(Type t, bool includeInactive = false) => go.GetComponentInChildren(t, includeInactive);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type t, bool includeInactive = false) => go.GetComponentInParent(t, includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => go.SendMessageUpwards(methodName, null, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component {
@@ -43,30 +29,17 @@ namespace UnityEngine {
 
     public class MonoBehaviour : Behaviour {
         public static void print(object message) => Debug.Log(message);
-        public Coroutine StartCoroutine(IEnumerator routine) => Sched.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value) {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Sched.Start(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) => Sched.Start(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Sched.cos) if (c.owner == this && c.root == routine) c.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in Sched.cos) if (c.owner == this && c.method == methodName) c.done = true; }
         public void StopAllCoroutines() => Sched.StopAll(this);
         public void Invoke(string methodName, float time) => Sched.invs.Add(new Sched.Inv { mb = this, name = methodName, due = Time.t + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Sched.invs.Add(new Sched.Inv { mb = this, name = methodName, due = Time.t + time, rate = repeatRate });
-        public void CancelInvoke() { foreach (var i in Sched.invs) if (i.mb == this) i.dead = true; }
         public void CancelInvoke(string methodName) { foreach (var i in Sched.invs) if (i.mb == this && i.name == methodName) i.dead = true; }
-        public bool IsInvoking() => Sched.invs.Exists(i => i.mb == this && !i.dead);
-        public bool IsInvoking(string methodName) => Sched.invs.Exists(i => i.mb == this && !i.dead && i.name == methodName);
     }
 
     public class YieldInstruction { }
     public sealed class Coroutine : YieldInstruction {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal Stack<IEnumerator> stack = new();
         internal int kind, frame;
         internal double due;
@@ -76,25 +49,6 @@ namespace UnityEngine {
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction {
-        readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => !p();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction {
-        readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => p();
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction {
-        double end = -1; public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { if (end < 0) end = Time.ut + waitTime; if (Time.ut < end - 1e-6) return true; end = -1; return false; } }
-    }
 
     public class ScriptableObject : Object {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -111,13 +65,13 @@ namespace UnityEngine {
         internal class Inv { public MonoBehaviour mb; public string name; public double due; public float rate; public bool dead; }
         internal static List<Coroutine> cos = new();
         internal static List<Inv> invs = new();
-        internal static Coroutine Start(MonoBehaviour mb, IEnumerator e, string name) {
-            if (e == null) throw new NullReferenceException("routine is null");
+        internal static Coroutine Start(MonoBehaviour mb, IEnumerator e) {
+            if (e == null) throw new NullReferenceException("StartCoroutine: no routine.");
             if (!mb.go.activeInHierarchy || mb.go.isPrefabAsset || mb.destroyed) {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+                Debug.LogError("No coroutine on the inactive object '" + mb.name + "'.");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = e, method = name };
+            var c = new Coroutine { owner = mb };
             c.stack.Push(e);
             cos.Add(c);
             Advance(c);
@@ -161,7 +115,7 @@ namespace UnityEngine {
                 if (!i.mb) { i.dead = true; continue; }
                 if (Time.t < i.due - 1e-5) continue;
                 if (i.rate > 0) i.due += i.rate; else i.dead = true;
-                if (!Runner.Send(i.mb, i.name)) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
+                if (!Runner.Send(i.mb, i.name)) Debug.LogError("Invoke: " + i.mb.GetType().Name + " has no method " + i.name + ".");
             }
             invs.RemoveAll(i => i.dead);
         }

@@ -4,8 +4,7 @@ namespace UnityEngine.EventSystems {
         static EventSystem active, fallback;
         // Works with or without an EventSystem object in the scene: the host says whether the pointer is over UI.
         public static EventSystem current { get => active ? active : (fallback ??= new EventSystem()); set => active = value; }
-        public bool IsPointerOverGameObject() => Host.pointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => Host.pointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId = -1) => Host.pointerOverUI;
         void OnEnable() => active = this;
         void OnDisable() { if (active == this) active = null; }
     }
@@ -24,7 +23,6 @@ namespace UnityEngine.EventSystems {
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }

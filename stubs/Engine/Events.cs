@@ -19,8 +19,6 @@ namespace UnityEngine.Events {
             (Host.building || Host.activeName == null || (g != null && g.isPrefabAsset) ? persistent : runtime).Add(d);
         }
         protected void Remove(Delegate d) { persistent.Remove(d); runtime.Remove(d); }
-        public void RemoveAllListeners() => runtime.Clear();
-        public int GetPersistentEventCount() => persistent.Count;
         protected Delegate[] Calls() => persistent.Concat(runtime).ToArray();
         internal UnityEventBase CloneFor(Func<object, object> remap) {
             var c = (UnityEventBase)Activator.CreateInstance(GetType());

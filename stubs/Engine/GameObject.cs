@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cube }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object {
@@ -17,11 +17,7 @@ namespace UnityEngine {
         public int layer { get; set; }
         public bool isStatic { get; set; }
 
-        public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform))) {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool rect) {
             _name = name;
             tr = rect ? new RectTransform() : new Transform();
@@ -59,8 +55,6 @@ namespace UnityEngine {
 
         public Component GetComponent(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
-        public Component[] GetComponents(Type t) => comps.Where(t.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         internal void Walk(Type t, bool inc, List<Component> r, bool first) {
             if (!inc && !active) return;
@@ -87,27 +81,18 @@ namespace UnityEngine {
                 if (includeInactive || x.go.activeInHierarchy) r.AddRange(x.go.comps.Where(t.IsInstanceOfType));
             return r.ToArray();
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component GetComponentInParent(Type t, bool includeInactive = false) => GetComponentsInParent(t, includeInactive).FirstOrDefault();
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
             if (!Runner.Deliver(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("SendMessage: nothing on " + name + " takes " + methodName + ".");
         }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
             bool any = false;
             for (var t = tr; t != null; t = t._parent) any |= Runner.Deliver(t.go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            bool any = false;
-            void Go(Transform t) { any |= Runner.Deliver(t.go, methodName, value); foreach (var c in t.children.ToArray()) Go(c); }
-            Go(tr);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards: nothing above " + name + " takes " + methodName + ".");
         }
 
         static IEnumerable<GameObject> Live => all.ToArray().Where(g => !g.destroyed && g.activeInHierarchy && !g.isPrefabAsset);
@@ -124,15 +109,12 @@ namespace UnityEngine {
             }
             return Live.FirstOrDefault(g => g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => Live.FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Live.Where(g => g.tag == tag).ToArray();
 
         public static GameObject CreatePrimitive(PrimitiveType type) {
             var g = new GameObject(type.ToString());
             g.AddComponent<MeshFilter>().sharedMesh = Mesh.Cube();
             g.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>(); else g.AddComponent<BoxCollider>();
+            g.AddComponent<BoxCollider>();
             return g;
         }
     }

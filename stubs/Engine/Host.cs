@@ -28,14 +28,14 @@ namespace UnityEngine {
         }
 
         public static void Reset() {
-            foreach (var g in GameObject.all.ToArray()) if (!g.destroyed && !g.isPrefabAsset) Runner.DestroyTree(g.transform.root.gameObject, false);
+            foreach (var g in GameObject.all.ToArray()) if (!g.destroyed && !g.isPrefabAsset) Runner.DestroyTree(g.transform.root.gameObject, true);
             Sched.cos.Clear(); Sched.invs.Clear(); pendingDestroy.Clear();
             scenes.Clear(); activeName = pendingScene = null; activeIndex = -1; inited = false;
-            Time.t = Time.ut = Time.fixedAccum = Time.levelStart = 0; Time.frameCount = 0; Time.fixedTime = 0;
+            Time.t = Time.ut = Time.fixedAccum = 0; Time.frameCount = 0;
             Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
             Input.Reset(); mousePosition = Vector3.zero; quit = false; pointerOverUI = false;
-            Cursor.visible = true; Cursor.lockState = CursorLockMode.None; Screen.SetResolution(1280, 720, false);
-            Application.targetFrameRate = -1; Application.ClearHandlers(); SceneManager.ClearHandlers();
+            Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
+            Application.targetFrameRate = -1; Application.ClearHandlers();
         }
 
         public static bool LoadScene(string name) {
@@ -46,13 +46,12 @@ namespace UnityEngine {
             if (first) RunInits(scenes[idx].build, false);
             foreach (var t in Transform.roots.ToArray())
                 if (!t.go.destroyed && !t.go.dontDestroy && !t.go.isPrefabAsset) Runner.DestroyTree(t.go, true);
-            activeName = name; activeIndex = idx; Time.levelStart = Time.t;
+            activeName = name; activeIndex = idx;
             building = true;
             try { scenes[idx].build(); } catch (Exception e) { Debug.LogException(e); } finally { building = false; }
             Runner.AwakeAll();
             FlushDestroys();
             if (first) RunInits(scenes[idx].build, true);
-            SceneManager.RaiseLoaded();
             return true;
         }
 
@@ -91,7 +90,6 @@ namespace UnityEngine {
             Time.fixedAccum += 0.02 * Time.timeScale;
             for (int n = 0; Time.fixedAccum >= Time.fixedDeltaTime - 1e-6 && n < 8; n++) {
                 Time.fixedAccum -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 try {
                     Runner.Broadcast("FixedUpdate");

@@ -14,7 +14,6 @@ namespace UnityEngine {
         static int nextId;
         [NonSerialized] int id = ++nextId;
         public virtual string name { get => _name; set => _name = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object o) => o is Object b ? this == b : o is null && destroyed;
@@ -27,15 +26,10 @@ namespace UnityEngine {
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (obj) Host.pendingDestroy.Add((obj, Time.t + t)); }
-        public static void DestroyImmediate(Object obj) => DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) {
             var g = target as GameObject ?? (target as Component)?.gameObject;
             if (g) g.transform.root.gameObject.dontDestroy = true;
@@ -43,33 +37,24 @@ namespace UnityEngine {
         internal static void DestroyNow(Object o) {
             if (!o) return;
             if (o is GameObject g) Runner.DestroyTree(g, true);
-            else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+            else if (o is Transform) Debug.LogError("Destroy: destroy the GameObject, not its Transform.");
             else if (o is Component c) Runner.DestroyComponent(c);
             else o.destroyed = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Found(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type t) => Found(t, false).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type t) => Found(t, false).ToArray();
-        static IEnumerable<Object> Found(Type t, bool inactive) {
+        public static T[] FindObjectsOfType<T>() where T : Object => Found(typeof(T)).Cast<T>().ToArray();
+        static IEnumerable<Object> Found(Type t) {
             foreach (var g in GameObject.all.ToArray()) {
-                if (g.destroyed || g.isPrefabAsset || !inactive && !g.activeInHierarchy) continue;
+                if (g.destroyed || g.isPrefabAsset || !g.activeInHierarchy) continue;
                 if (t.IsInstanceOfType(g)) yield return g;
-                foreach (var c in g.comps) if (t.IsInstanceOfType(c) && !c.destroyed && (inactive || Runner.Enabled(c))) yield return c;
+                foreach (var c in g.comps) if (t.IsInstanceOfType(c) && !c.destroyed && Runner.Enabled(c)) yield return c;
             }
-        }
-        internal static IEnumerable<Component> AllLiveComponents() {
-            foreach (var g in GameObject.all.ToArray())
-                if (!g.destroyed && g.activeInHierarchy && !g.isPrefabAsset)
-                    foreach (var c in g.comps.ToArray()) if (!c.destroyed) yield return c;
         }
 
         // Instantiate: copy a tree (or a lone object), with serialized fields and references remapped into the copy.
         static Object Clone(Object o, Transform parent, bool stays, Vector3? pos, Quaternion? rot) {
-            if (!o) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!o) throw new ArgumentException("Instantiate: the original is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             Func<object, object> remap = x => x != null && map.TryGetValue(x, out var n) ? n : x;
             var src = o as GameObject ?? (o as Component)?.gameObject;
@@ -191,7 +176,6 @@ namespace UnityEngine {
                 }
             return cache[(t, name)] = r;
         }
-        internal static bool Has(object target, string msg) => Find(target.GetType(), msg).m0 != null;
         internal static bool Send(object target, string msg) => Call(target, Find(target.GetType(), msg).m0, null);
         internal static bool SendArg(object target, string msg, object arg) {
             var (m0, m1) = Find(target.GetType(), msg);

@@ -2,10 +2,9 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
+    public enum CollisionDetectionMode { Discrete }
+    public enum RigidbodyInterpolation { None }
 
     public class Rigidbody : Component {
         public Vector3 velocity, angularVelocity;
@@ -13,27 +12,15 @@ namespace UnityEngine {
         public bool useGravity = true, isKinematic;
         public CollisionDetectionMode collisionDetectionMode;
         public RigidbodyInterpolation interpolation;
-        [System.NonSerialized] internal Vector3 accel, angAccel;
+        [System.NonSerialized] internal Vector3 accel;
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => Add(ref velocity, ref accel, f, mode);
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(f), mode);
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) => Add(ref angularVelocity, ref angAccel, t, mode);
-        public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards = 0, ForceMode mode = ForceMode.Force) {
+        public void AddForce(Vector3 f) { if (!isKinematic) accel += f / (mass > 0 ? mass : 1); }
+        public void AddRelativeForce(Vector3 f) => AddForce(transform.TransformDirection(f));
+        public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards = 0) {
             Vector3 d = transform.position - (pos - Vector3.up * upwards);
             float dist = d.magnitude;
             if (radius > 0 && dist > radius) return;
-            AddForce((dist > 1e-5f ? d / dist : Vector3.up) * force * (radius > 0 ? 1 - dist / radius : 1), mode);
-        }
-        void Add(ref Vector3 v, ref Vector3 a, Vector3 f, ForceMode mode) {
-            if (isKinematic) return;
-            float m = mass > 0 ? mass : 1;
-            if (mode == ForceMode.Force) a += f / m;
-            else if (mode == ForceMode.Acceleration) a += f;
-            else if (mode == ForceMode.Impulse) v += f / m;
-            else v += f;
+            AddForce((dist > 1e-5f ? d / dist : Vector3.up) * force * (radius > 0 ? 1 - dist / radius : 1));
         }
     }
 
@@ -44,7 +31,6 @@ namespace UnityEngine {
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public virtual Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
-        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Cast(ray, 0, out hit) && hit.distance <= maxDistance;
         internal virtual bool Cast(Ray ray, float r, out RaycastHit hit) {
             hit = default;
             Bounds b = bounds; b.Expand(r * 2);
@@ -95,7 +81,6 @@ namespace UnityEngine {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public GameObject gameObject => transform.gameObject;
         public Vector3 relativeVelocity { get; internal set; }
     }
 
@@ -108,27 +93,22 @@ namespace UnityEngine {
     }
 
     public static class Physics {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int DefaultRaycastLayers = -5;
         const float Inf = float.PositiveInfinity;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers = true;
         static Dictionary<long, (Collider, Collider)> triggers = new(), contacts = new();
         static GameObject hover;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
-        public static bool Raycast(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray, out _, maxDistance, layerMask, q);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => First(Hits(ray, 0, maxDistance, layerMask, q), out hitInfo);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => First(Hits(new Ray(origin, direction), radius, maxDistance, layerMask, q), out hitInfo);
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => First(Hits(ray, radius, maxDistance, layerMask, q), out hitInfo);
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Hits(ray, 0, maxDistance, layerMask, q).ToArray();
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(new Ray(origin, direction), maxDistance, layerMask, q);
 
         static bool First(List<RaycastHit> hits, out RaycastHit hit) { hit = hits.Count > 0 ? hits[0] : default; return hits.Count > 0; }
 
         static List<RaycastHit> Hits(Ray ray, float r, float maxD, int mask, QueryTriggerInteraction q) {
             var list = new List<RaycastHit>();
-            bool trig = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            bool trig = q != QueryTriggerInteraction.Ignore;
             if (ray.direction == Vector3.zero) return list;
             foreach (var c in Live())
                 if ((!c.isTrigger || trig) && (mask & (1 << c.gameObject.layer)) != 0 && c.Cast(ray, r, out var h) && h.distance <= maxD) list.Add(h);
@@ -167,12 +147,12 @@ namespace UnityEngine {
             var bodies = new List<Rigidbody>();
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) {
                 if (rb.gameObject.isPrefabAsset) continue;
-                if (rb.isKinematic) { rb.accel = rb.angAccel = Vector3.zero; continue; }
+                if (rb.isKinematic) { rb.accel = Vector3.zero; continue; }
                 bodies.Add(rb);
                 Vector3 v = (rb.velocity + (rb.accel + (rb.useGravity ? gravity : Vector3.zero)) * dt) * Mathf.Max(0, 1 - rb.drag * dt);
-                Vector3 w = Vector3.ClampMagnitude((rb.angularVelocity + rb.angAccel * dt) * Mathf.Max(0, 1 - rb.angularDrag * dt), rb.maxAngularVelocity);
+                Vector3 w = Vector3.ClampMagnitude(rb.angularVelocity * Mathf.Max(0, 1 - rb.angularDrag * dt), rb.maxAngularVelocity);
                 rb.velocity = v; rb.angularVelocity = w;
-                rb.accel = rb.angAccel = Vector3.zero;
+                rb.accel = Vector3.zero;
                 Transform t = rb.transform;
                 t.position += v * dt;
                 if (w.sqrMagnitude > 0) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * t.rotation;
@@ -255,7 +235,6 @@ namespace UnityEngine {
             if (hover != now) {
                 if (hover != null) hover.SendMessage("OnMouseExit", null, SendMessageOptions.DontRequireReceiver);
                 hover = now;
-                if (now != null) now.SendMessage("OnMouseEnter", null, SendMessageOptions.DontRequireReceiver);
             }
             if (now == null) return;
             now.SendMessage("OnMouseOver", null, SendMessageOptions.DontRequireReceiver);

@@ -7,23 +7,16 @@ namespace UnityEngine {
     }
 
     public class Material : Object {
-        public Shader shader;
         Dictionary<string, Color> colors = new();
-        Dictionary<string, float> floats = new();
         HashSet<string> keywords = new();
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
         public Material(Material source) {
-            name = source.name; shader = source.shader;
-            colors = new(source.colors); floats = new(source.floats); keywords = new(source.keywords);
+            name = source.name;
+            colors = new(source.colors); keywords = new(source.keywords);
         }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string prop) => colors.TryGetValue(prop, out var c) ? c : new Color(0, 0, 0, 0);
         public void SetColor(string prop, Color c) => colors[prop] = c;
-        public float GetFloat(string prop) => floats.TryGetValue(prop, out var f) ? f : 0;
-        public void SetFloat(string prop, float f) => floats[prop] = f;
-        public bool HasProperty(string prop) => colors.ContainsKey(prop) || floats.ContainsKey(prop);
         public void EnableKeyword(string k) => keywords.Add(k);
-        public void DisableKeyword(string k) => keywords.Remove(k);
         public bool IsKeywordEnabled(string k) => keywords.Contains(k);
     }
 
@@ -38,16 +31,6 @@ namespace UnityEngine {
                 return sharedMaterial;
             }
             set { sharedMaterial = value; ownsMaterial = false; }
-        }
-        public Bounds bounds {
-            get {
-                var mf = GetComponent<MeshFilter>();
-                Mesh m = mf != null ? mf.sharedMesh : null;
-                if (m == null || m.vertices.Length == 0) return new Bounds(transform.position, transform.lossyScale);
-                Vector3 mn = Vector3.positiveInfinity, mx = Vector3.negativeInfinity;
-                foreach (var v in m.vertices) { Vector3 p = transform.TransformPoint(v); mn = Vector3.Min(mn, p); mx = Vector3.Max(mx, p); }
-                Bounds b = default; b.SetMinMax(mn, mx); return b;
-            }
         }
     }
 
@@ -69,32 +52,19 @@ namespace UnityEngine {
     public struct CombineInstance {
         public Mesh mesh;
         public Matrix4x4 transform;
-        public int subMeshIndex;
     }
 
     public class Mesh : Object {
-        public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
+        public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
         public Bounds bounds;
         public int vertexCount => vertices.Length;
-        public int subMeshCount => 1;
-        internal Mesh Copy() => new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), triangles = (int[])triangles.Clone(), bounds = bounds };
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; bounds = default; }
+        internal Mesh Copy() => new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), triangles = (int[])triangles.Clone(), bounds = bounds };
         public void RecalculateBounds() {
             if (vertices.Length == 0) { bounds = default; return; }
             Vector3 mn = vertices[0], mx = vertices[0];
             foreach (var v in vertices) { mn = Vector3.Min(mn, v); mx = Vector3.Max(mx, v); }
             bounds.SetMinMax(mn, mx);
-        }
-        public void RecalculateNormals() {
-            var n = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3) {
-                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-                Vector3 f = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
-                n[a] += f; n[b] += f; n[c] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            normals = n;
         }
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true, bool hasLightmapData = false) {
             var vs = new List<Vector3>();
@@ -106,24 +76,18 @@ namespace UnityEngine {
                 foreach (var t in ci.mesh.triangles) ts.Add(baseIndex + t);
             }
             vertices = vs.ToArray(); triangles = ts.ToArray();
-            RecalculateNormals(); RecalculateBounds();
+            RecalculateBounds();
         }
         internal static Mesh Cube() {
             var m = new Mesh { name = "Cube", triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 } };
             m.vertices = new Vector3[8];
             for (int i = 0; i < 8; i++) m.vertices[i] = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-            m.RecalculateNormals(); m.RecalculateBounds();
+            m.RecalculateBounds();
             return m;
         }
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
-
-    public class Light : Behaviour {
-        public LightType type = LightType.Point;
-        public float intensity = 1, range = 10;
-        public Color color = Color.white;
-    }
+    public class Light : Behaviour { }
 
     public static class DynamicGI {
         public static void SetEmissive(Renderer renderer, Color color) { }

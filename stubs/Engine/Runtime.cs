@@ -8,21 +8,14 @@ using System.Text;
 
 namespace UnityEngine {
     public static class Time {
-        internal static double t, ut, fixedAccum, levelStart;
+        internal static double t, ut, fixedAccum;
         internal static bool inFixed;
         public static float time => (float)t;
         public static float deltaTime => inFixed ? fixedDeltaTime : 0.02f * timeScale;
-        public static float smoothDeltaTime => deltaTime;
-        public static float unscaledTime => (float)ut;
         public static float unscaledDeltaTime => 0.02f;
-        public static float realtimeSinceStartup => (float)ut;
-        public static float timeSinceLevelLoad => (float)(t - levelStart);
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 
     public enum KeyCode {
@@ -40,14 +33,7 @@ namespace UnityEngine {
     public static class Input {
         internal static HashSet<KeyCode> hostKeys = new(), held = new(), down = new(), up = new();
         static float h, v;
-        static Vector3 lastMouse, mouseDelta;
         public static Vector3 mousePosition => Host.mousePosition;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
-        public static int touchCount => 0;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static string inputString => "";
         internal static void SetMouse(int b, bool held) { if (b >= 0 && b <= 6) SetKey(KeyCode.Mouse0 + b, held); }
         internal static void SetKey(KeyCode k, bool on) { if (on) hostKeys.Add(k); else hostKeys.Remove(k); }
         internal static void Apply() {
@@ -56,10 +42,9 @@ namespace UnityEngine {
             held = new HashSet<KeyCode>(hostKeys);
             h = Smooth(h, Raw(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A));
             v = Smooth(v, Raw(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S));
-            mouseDelta = mousePosition - lastMouse; lastMouse = mousePosition;
         }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { hostKeys.Clear(); held.Clear(); down.Clear(); up.Clear(); h = v = 0; lastMouse = mouseDelta = Vector3.zero; }
+        internal static void Reset() { hostKeys.Clear(); held.Clear(); down.Clear(); up.Clear(); h = v = 0; }
         static float Raw(KeyCode p1, KeyCode p2, KeyCode n1, KeyCode n2) => (GetKey(p1) || GetKey(p2) ? 1 : 0) - (GetKey(n1) || GetKey(n2) ? 1 : 0);
         static float Smooth(float cur, float raw) {
             if (raw != 0 && cur != 0 && Math.Sign(raw) != Math.Sign(cur)) cur = 0;
@@ -68,21 +53,6 @@ namespace UnityEngine {
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetKey(string name) => GetKey(Key(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
-        static KeyCode Key(string name) {
-            var n = (name ?? "").Trim().ToLowerInvariant();
-            switch (n) {
-                case "up": return KeyCode.UpArrow; case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow; case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.Return; case "esc": return KeyCode.Escape;
-            }
-            if (n.Length == 1 && char.IsDigit(n[0])) return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.StartsWith("[") && n.Length == 3 && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            if (Enum.TryParse(n.Replace(" ", ""), true, out KeyCode k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
@@ -91,35 +61,20 @@ namespace UnityEngine {
             switch (axis) {
                 case "Horizontal": return Raw(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
                 case "Vertical": return Raw(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
-                case "Mouse X": return mouseDelta.x * 0.1f;
-                case "Mouse Y": return mouseDelta.y * 0.1f;
-                case "Mouse ScrollWheel": return 0;
             }
-            throw new ArgumentException("Input Axis " + axis + " is not setup.");
+            throw new ArgumentException("Unknown input axis '" + axis + "'.");
         }
-        static KeyCode[] Button(string b) => b switch {
-            "Fire1" => new[] { KeyCode.Mouse0, KeyCode.LeftControl }, "Fire2" => new[] { KeyCode.Mouse1, KeyCode.LeftAlt },
-            "Fire3" => new[] { KeyCode.Mouse2, KeyCode.LeftShift }, "Jump" => new[] { KeyCode.Space },
-            "Submit" => new[] { KeyCode.Return, KeyCode.KeypadEnter }, "Cancel" => new[] { KeyCode.Escape },
-            _ => throw new ArgumentException("Input Button " + b + " is not setup.")
-        };
-        public static bool GetButton(string b) => Button(b).Any(GetKey);
-        public static bool GetButtonDown(string b) => Button(b).Any(GetKeyDown);
-        public static bool GetButtonUp(string b) => Button(b).Any(GetKeyUp);
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
     public static class Cursor {
         public static bool visible { get; set; } = true;
         public static CursorLockMode lockState { get; set; }
     }
 
     public static class Screen {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
-        public static float dpi => 96;
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+        public static int width => 1280;
+        public static int height => 720;
     }
 
     public static class Application {
@@ -133,49 +88,23 @@ namespace UnityEngine {
             try { logMessageReceived(c, s, t); } catch (Exception e) { Console.Out.WriteLine("ERROR: " + e.GetType().Name + ": " + e.Message); } finally { inLog = false; }
         }
         public static void Quit() => Host.quit = true;
-        public static void Quit(int exitCode) => Host.quit = true;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
-        public static string dataPath => Directory.GetCurrentDirectory();
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static void OpenURL(string url) { }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
     public static class Debug {
-        public static bool isDebugBuild => true;
         static void Write(LogType t, object m, string stack) {
             var s = m?.ToString() ?? "Null";
-            Console.Out.WriteLine((t == LogType.Warning ? "WARNING: " : t == LogType.Log ? "" : "ERROR: ") + s);
+            Console.Out.WriteLine((t == LogType.Log ? "" : "ERROR: ") + s);
             Application.Raise(s, stack, t);
         }
         public static void Log(object message) => Write(LogType.Log, message, "");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, message, "");
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message, "");
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) {
             var at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
             Write(LogType.Exception, e.GetType().Name + ": " + e.Message + (at != null ? " (" + at + ")" : ""), e.StackTrace ?? "");
         }
-        public static void LogException(Exception e, Object context) => LogException(e);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, ""); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0, bool depthTest = true) { }
         public static void ClearDeveloperConsole() { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs {
@@ -200,22 +129,18 @@ namespace UnityEngine {
                 if (p.Length != 3) continue;
                 var k = Unesc(p[1]); var v = Unesc(p[2]);
                 if (p[0] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i)) d[k] = i;
-                else if (p[0] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) d[k] = f;
                 else if (p[0] == "s") d[k] = v;
             }
         }
         public static void Save() {
-            File.WriteAllLines(FileName, D.Select(e => (e.Value is int ? "i" : e.Value is float ? "f" : "s") + "\t" + Esc(e.Key) + "\t"
+            File.WriteAllLines(FileName, D.Select(e => (e.Value is int ? "i" : "s") + "\t" + Esc(e.Key) + "\t"
                 + Esc(Convert.ToString(e.Value, CultureInfo.InvariantCulture))));
         }
         public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { D[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { D[key] = value; Save(); }
         public static void SetString(string key, string value) { D[key] = value ?? ""; Save(); }
         public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
         public static void DeleteAll() { D.Clear(); Save(); }
     }
 
@@ -227,11 +152,10 @@ namespace UnityEngine {
             names[8] = "Ground"; names[9] = "Player"; names[10] = "Enemy"; names[11] = "EnergyShield"; names[12] = "Item";
             names[13] = "Projectile"; names[14] = "Wall";
         }
-        public int value { get => mask; set => mask = value; }
+        public int value => mask;
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames) {
             int m = 0;
             foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }

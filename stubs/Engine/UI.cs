@@ -1,11 +1,10 @@
 // Stand-in for the engine's UI components (UnityEngine.UI: Graphic, Text, Image, Button, Slider, LayoutElement; CanvasGroup), written from the callers in src/.
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine {
     public sealed class CanvasGroup : Behaviour {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool interactable = true;
     }
 }
 
@@ -14,9 +13,8 @@ namespace UnityEngine.UI {
         public Color color = Color.white;
         public bool raycastTarget = true;
     }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic { public string text = ""; }
-    public class Image : MaskableGraphic { }
+    public class Text : Graphic { public string text = ""; }
+    public class Image : Graphic { }
 
     public class Selectable : MonoBehaviour {
         public bool interactable = true;
@@ -27,41 +25,22 @@ namespace UnityEngine.UI {
             if (!interactable) return false;
             for (var t = transform; t != null; t = t.parent) {
                 var g = t.GetComponent<CanvasGroup>();
-                if (g && g.enabled) { if (!g.interactable) return false; if (g.ignoreParentGroups) break; }
+                if (g && g.enabled && !g.interactable) return false;
             }
             return true;
         }
     }
 
     public class Button : Selectable {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Slider : Selectable {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public RectTransform fillRect;
-        public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
-        [SerializeField] float m_Value;
-        public float value { get => m_Value; set => Set(value, true); }
-        public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, m_Value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
-        public void SetValueWithoutNotify(float v) => Set(v, false);
-        void Set(float v, bool send) {
-            v = Mathf.Clamp(v, minValue, maxValue);
-            if (wholeNumbers) v = Mathf.Round(v);
-            bool changed = v != m_Value;
-            m_Value = v;
-            // The fill bar spans the slider's normalized value, as the engine lays it out.
-            if (fillRect) fillRect.anchorMax = new Vector2(normalizedValue, fillRect.anchorMax.y);
-            if (changed && send) onValueChanged.Invoke(v);
-        }
-        void OnEnable() => Set(m_Value, false);
+        float v;
+        public float value { get => v; set => v = Mathf.Clamp01(value); }
     }
 
     public class LayoutElement : MonoBehaviour {
         public bool ignoreLayout;
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
     }
 }

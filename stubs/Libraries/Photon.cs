@@ -13,5 +13,5 @@ namespace Photon.Pun {
 }
 
 namespace Photon.Realtime {
-    public enum ClientState { PeerCreated, Disconnected }
+    public static class NamespaceMarker { }
 }
