@@ -60,6 +60,11 @@ namespace Example {
                 Equip("Scout Equipment", _weaponIcons, _buffIcon),
                 Equip("Brute Equipment", new[] { _weaponIcons[1], _weaponIcons[0] }, _buffIcon),
             };
+            // As saved on the assets: Scout carries its three guns on the left, right and torso grids, Brute a cannon.
+            for (int m = 0; m < 2; m++)
+                for (int g = 0; g < 3 - 2 * m; g++)
+                    _equipment[m].assignments.Add(new EquipAssignment { itemType = ItemType.Weapon, inventoryID = g,
+                        equipGridID = g + 1, slotHolderType = (SlotHolderType)(g + 1), itemPrefab = _guns[g + m] });
         }
 
         static Gun MakeGun(string name, int w, int h, float range, float cost, float heat, int recharge, bool grenade, float dmg) {

@@ -18,63 +18,52 @@ namespace Example {
             var col = Kit.Add<BoxCollider>(go, c => { c.center = new Vector3(0, 2, 0); c.size = new Vector3(2, 4, 2); });
             Kit.Add<Rigidbody>(go, r => r.mass = 10);
             Kit.Add<Animator>(go);
-            Kit.Add<NavMeshAgent>(go, a => a.speed = client || i == 0 ? 10 : 6);
+            Kit.Add<NavMeshAgent>(go, a => a.speed = 10);
             Kit.Add<NavMeshObstacle>(go);
             var mech = Kit.Add<Mech>(go);
             var mc = Kit.Add<MechControl>(go);
             Kit.Add<MechBotBrain>(go);
             Kit.Add<Nametag>(go);
-            T Child<T>(string n, Vector3 local, bool active = true) where T : Component {
+            GameObject C(string n, float x, float y, float z, bool active = true) {
                 var c = Kit.Obj(n, go.transform);
-                c.transform.localPosition = local;
+                c.transform.localPosition = new Vector3(x, y, z);
                 c.SetActive(active);
-                return c.GetComponent<T>() ?? c.AddComponent<T>();
+                return c;
             }
-            Child<Transform>("NametagPos", new Vector3(0, 6, 0));
-            var shield = Child<Transform>("EnergyShield", new Vector3(0, 2, 0), false).gameObject;
+            C("NametagPos", 0, 6, 0);
+            var shield = C("EnergyShield", 0, 2, 0, false);
             shield.layer = LayerMask.NameToLayer("EnergyShield");
             Kit.Add<MeshRenderer>(Kit.Obj("Shield Sphere", shield), r => r.material = new Material(Shader.Find("Shield")));
-            var salvage = Child<Transform>("Salvage", Vector3.zero, false).gameObject;
-            for (int s = 0; s < 2; s++) Salvage(salvage.transform, new Vector3(s == 0 ? -1 : 1, 3, 0));
-            var sight = Child<SphereCollider>("Sight", new Vector3(0, 3, 0));
-            sight.enabled = false;
+            var salvage = C("Salvage", 0, 0, 0, false);
+            for (int s = 0; s < 2; s++) Salvage(salvage.transform, new Vector3(2 * s - 1, 3, 0));
+            var sight = Kit.Add<SphereCollider>(C("Sight", 0, 3, 0), c => c.enabled = false);
             sight.gameObject.layer = 2;
-            var motor = Child<AudioSource>("Motor", Vector3.zero);
-            motor.clip = new AudioClip("motor", 0.5f);
-            motor.playOnAwake = false;
-            var health = Child<CanvasGroup>("Health", new Vector3(0, 5, 0)).gameObject;
-            var hbar = Kit.Obj("Bar", health);
+            var health = C("Health", 0, 5, 0);
+            Kit.Add<CanvasGroup>(health);
             var htxt = Kit.Txt("Health Txt", health.transform);
-            var sh = Kit.Add<SimpleHealth>(health, h => { h.healthbarTF = hbar.transform; h.healthTxt = htxt; });
-            var defends = Child<DefendContainer>("Defends", Vector3.zero);
-            defends.loadout = new[] { Shield(client ? "Shield" : "Bot Shield") };
-            var arrow = Child<Transform>("Arrow", new Vector3(0, 2, 0), false).gameObject;
+            Kit.Add<DefendContainer>(C("Defends", 0, 0, 0), d => d.loadout = new[] { Shield(client ? "Shield" : "Bot Shield") });
 
-            mech.abilitySettings = client ? Assets.mechSettings[i] : BotSettings();
-            mech.mechAbilities = mech.abilitySettings;
+            mech.abilitySettings = mech.mechAbilities = client ? Assets.mechSettings[i] : BotSettings();
             mech.equipment = client ? Assets.equipment[i] : BotEquipment();
-            mech.disableInGarage = new MonoBehaviour[0]; mech.clientOnlyComps = new MonoBehaviour[0]; mech.clientOnlyObjs = new GameObject[0];
-            mech.enableIfNotClient = new GameObject[0]; mech.deactivateOnDeathObjs = new GameObject[0]; mech.autoPickupItems = new List<Item>();
+            mech.disableInGarage = mech.clientOnlyComps = new MonoBehaviour[0];
+            mech.clientOnlyObjs = mech.enableIfNotClient = mech.deactivateOnDeathObjs = new GameObject[0];
+            mech.autoPickupItems = new List<Item>();
             mech.bodyCol = col;
-            mech.simpleHealth = sh;
-            mech.selectCircle = Child<Transform>("SelectCircle", Vector3.zero, false).gameObject;
+            mech.simpleHealth = Kit.Add<SimpleHealth>(health, h => { h.healthbarTF = Assets.Rect(Kit.Obj("Bar", health)); h.healthTxt = htxt; });
+            mech.selectCircle = C("SelectCircle", 0, 0, 0, false);
             mech.energyShieldObj = shield;
             mech.salvageContainer = salvage;
-            mech.gunCollider = Child<Transform>("GunCollider", new Vector3(0, 3, 1)).gameObject;
-            mech.fireFX = Child<Transform>("FireFX", new Vector3(0, 4, 0), false).gameObject;
-            mech.aimForwardTarget = Child<Transform>("AimForward", new Vector3(0, 2, 10));
-            mech.bestShotTF = Child<Transform>("BestShot", new Vector3(0, 2, 0));
-            mech.torsoTF = Child<Transform>("Torso", new Vector3(0, 3, 0));
+            mech.gunCollider = C("GunCollider", 0, 3, 1);
+            mech.fireFX = C("FireFX", 0, 4, 0, false);
+            mech.aimForwardTarget = C("AimForward", 0, 2, 10).transform;
+            mech.bestShotTF = C("BestShot", 0, 2, 0).transform;
             mech.sightTF = sight.transform;
-            mech.asrcMotor = motor;
-            for (int h = 0; h < 3; h++) {
-                var holder = Child<GunHolder>(sides[h] + " Holder", new Vector3(h == 0 ? -1.5f : h == 1 ? 1.5f : 0, 3, 0));
-                holder.slotHolderType = holders[h];
-                mech.gunHolders.Add(holder);
-            }
-            Child<GunventoryContainer>("Gunventory", Vector3.zero);
+            mech.asrcMotor = Kit.Add<AudioSource>(C("Motor", 0, 0, 0), a => { a.clip = new AudioClip("motor", 0.5f); a.playOnAwake = false; });
+            for (int h = 0; h < 3; h++)
+                mech.gunHolders.Add(Kit.Add<GunHolder>(C(sides[h] + " Holder", 1.5f * (h == 0 ? -1 : h == 1 ? 1 : 0), 3, 0), g => g.slotHolderType = holders[h]));
+            Kit.Add<GunventoryContainer>(C("Gunventory", 0, 0, 0));
 
-            Kit.Set(mc, "arrowDestination", arrow);
+            Kit.Set(mc, "arrowDestination", C("Arrow", 0, 2, 0, false));
             Kit.Set(mc, "groundLayers", (LayerMask)LayerMask.GetMask("Ground"));
             Kit.Set(mc, "obstacleLayers", (LayerMask)LayerMask.GetMask("Wall"));
             mc.pathMaterialBlue = new Material(Shader.Find("Path Blue"));
@@ -119,7 +108,7 @@ namespace Example {
         static void Salvage(Transform parent, Vector3 local) {
             var go = Kit.Cube("Salvage Part", parent, Vector3.zero, Vector3.one * 0.5f);
             go.transform.localPosition = local;
-            Kit.Add<Rigidbody>(go, r => r.mass = 50);
+            Kit.Add<Rigidbody>(go, r => { r.mass = 50; r.drag = 3; });
             var pick = Kit.Obj("Pickup", go);
             Kit.Add<BoxCollider>(pick, c => { c.isTrigger = true; c.size = new Vector3(4, 4, 4); });
             Kit.Add<Salvage>(go, s => s.vanishOnPickup = true);

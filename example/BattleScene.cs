@@ -21,7 +21,7 @@ namespace Example {
             cam.tag = "MainCamera";
             Kit.Add<Camera>(cam);
             Kit.Add<AudioListener>(cam);
-            Kit.Add<MechCam>(cam, c => { c.offsetPos = new Vector3(0, 12, -20); c.lookUp = 4; });
+            Kit.Add<MechCam>(cam, c => { c.offsetPos = new Vector3(0, 12, -20); c.lookUp = 4; c.rotSens = 1; });
 
             var gmGo = Kit.Obj("GameManager");
             var gm = Kit.Add<GameManagerSquad>(gmGo, g => {
@@ -70,11 +70,11 @@ namespace Example {
 
             Wall("Ground", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), "Ground");
             Wall("CamBlocker", new Vector3(-10, 5, -30), new Vector3(12, 10, 1), "Wall").tag = "CamBlocker";
-            Wall("Cover", new Vector3(40, 5, -10), new Vector3(24, 10, 2), "Wall");
+            Wall("Cover", new Vector3(40, 5, -10), new Vector3(30, 10, 2), "Wall");
             var crate = Kit.Cube("Crate", null, new Vector3(10, 1, -60), new Vector3(2, 2, 2));
             Kit.Add<Rigidbody>(crate);
             BattleParts.Projectile("Projectile", new Vector3(10, 2, -100));
-            BattleParts.Projectile("Stray Projectile", new Vector3(40, 2, -40));
+            BattleParts.Projectile("Stray Projectile", new Vector3(50, 2, -40));
         }
 
         static GameObject UI(string name, Transform parent, Vector3 pos) {

@@ -74,18 +74,9 @@ namespace FENTEDOR
 				return;
 			}
 
-			// Starts every bot's turn in one pass, then resets the index to zero, so botFinishTurn
-			// counts from the first bot.
-			foreach(PlayerEntity bot in bots)
-			{
-				if(cCurBotTurn < bots.Length)
-				{
-					nextBotTakeTurn();
-					cCurBotTurn++;
-				}
-			}
-
-			cCurBotTurn = 0;
+			// The bots share one Player, so they take their turns one after another: the first
+			// starts here and botFinishTurn starts each next one.
+			nextBotTakeTurn();
 		}
 
 		void nextBotTakeTurn ()

@@ -125,7 +125,6 @@ namespace FENTEDOR{
             yield return null;
             OnGameStarted.Invoke();
             clientStartSquadTurn();
-            clientFinishSquadTurnWhenReady();
         }
  
         
@@ -282,6 +281,8 @@ namespace FENTEDOR{
 
             if( mech.hasPlayer && mech.player.isClient && activeTurnMech == mech ) {
                 print( "clientSelectNextControllableMech" );
+                // Its turn no longer counts among the controllable mechs' turns played.
+                numClientMechsPlayedThisSquadTurn--;
                 clientSelectNextControllableMech();
             }
         }

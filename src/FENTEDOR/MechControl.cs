@@ -358,6 +358,10 @@ public class MechControl : MonoBehaviour
 	}
 
 	IEnumerator doTravelToDestination(){
+		// Set before travel starts: FixedUpdate measures the distance, motion and time from them
+		// while the agent wakes.
+		startTravelPos = prevTravelPos = tf.position;
+		startTravelTime = Time.time;
 		mech.isTravelingToGoal = true;
 		mech.rb.isKinematic = true;
 		mech.enableNavAgent(true);
@@ -553,7 +557,8 @@ public class MechControl : MonoBehaviour
 			return;
 		}
 
-		if(Input.GetMouseButton(0) && !hasDraggedSinceMouseDown){
+		// A destination dragged from the mech (ClickAndDrag) is not a screen drag.
+		if(Input.GetMouseButton(0) && !hasDraggedSinceMouseDown && !(navType == NavType.ClickAndDrag && isDraggingDestination)){
 			// A press counts as a drag once the cursor moves further than minDragScreenThresh
 			// pixels; after that the screen drag replaces destination picking.
 			hasDraggedSinceMouseDown = (Input.mousePosition - lastPressPos).magnitude > gameSettings.minDragScreenThresh;

@@ -33,8 +33,9 @@ namespace FENTEDOR
 
 			if (owner.ownerPlayer.isClient)
 			{
-				// The HUD shows the total salvage owned, recounted after every pickup.
-				CanvasMech.s.salvageCountTxt.text = owner.countItemsOwned<Salvage> ()+"";
+				// The HUD shows the total salvage owned, recounted after every pickup; this one
+				// joins itemsOwned only after Pickup returns, so it is counted here.
+				CanvasMech.s.salvageCountTxt.text = (owner.countItemsOwned<Salvage> () + 1)+"";
 			}
 		}
 	}
