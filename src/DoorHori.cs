@@ -11,6 +11,8 @@ public class DoorHori : MonoBehaviour
     private Vector3 closedPos;
     private Vector3 goalPos;
 
+    protected virtual Vector3 slideDir => Vector3.right;
+
     void Awake()
     {
         closedPos = transform.localPosition;
@@ -19,7 +21,7 @@ public class DoorHori : MonoBehaviour
 
     public void OpenDoor()
     {
-        goalPos = closedPos + Vector3.right * slideDist;
+        goalPos = closedPos + slideDir * slideDist;
     }
 
     public void CloseDoor()

@@ -1,34 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A sliding door: OpenDoor slides it slideDist up, CloseDoor slides it back.
+/// A sliding door that slides slideDist up when opened, and back down when closed.
 /// </summary>
-public class DoorVert : MonoBehaviour
+public class DoorVert : DoorHori
 {
-    public float slideDist = 2f;
-    public float speed = 2f;
-
-    private Vector3 closedPos;
-    private Vector3 goalPos;
-
-    void Awake()
-    {
-        closedPos = transform.localPosition;
-        goalPos = closedPos;
-    }
-
-    public void OpenDoor()
-    {
-        goalPos = closedPos + Vector3.up * slideDist;
-    }
-
-    public void CloseDoor()
-    {
-        goalPos = closedPos;
-    }
-
-    void Update()
-    {
-        transform.localPosition = Vector3.MoveTowards(transform.localPosition, goalPos, speed * Time.deltaTime);
-    }
+    protected override Vector3 slideDir => Vector3.up;
 }
