@@ -38,12 +38,14 @@ namespace Tests {
         [Fact]
         public void SquadTurn() {
             Start();
+            Press(-10, 0, 2);
+            R("click Move Btn", "wait 3");
             Assert.True(Txt("Round Txt") == "Round 1" && M("Scout").selectCircle.activeSelf);
             Assert.Equal("BlasterCannonGrenade", Txt("Gun 1/Stats/Name") + Txt("Gun 2/Stats/Name") + Txt("Gun 3/Stats/Name"));
             Assert.Equal("Cost: 25Heat: 40", Txt("Gun 2/Stats/Cost") + Txt("Gun 2/Stats/Heat"));
             R("click End Turn Btn");
             Assert.True(M("Brute").selectCircle.activeSelf && !M("Scout").selectCircle.activeSelf);
-            Assert.Equal("Cannon", Txt("Gun 1/Stats/Name"));
+            Assert.Equal("CannonCrouch", Txt("Gun 1/Stats/Name") + Txt("Crouch Btn/Text"));
             Assert.Null(F("Gun 2"));
             R("click End Turn Btn");
             Assert.True(!F("Turn Panel") && !GameManagerSquad.s.isClientSquadTurn);
@@ -61,6 +63,7 @@ namespace Tests {
             Press(-10, 10);
             Assert.Contains(Object.FindObjectsOfType<Renderer>(), r => r.sharedMaterial == scout.mechControl.pathMaterialRed);
             R("key C", "wait 1.5");
+            Assert.NotNull(F("End Turn Btn"));
             Assert.Equal(0, scout.motorEnergy + scout.tf.position.z, 1);
             Press(-15, 15);
             Assert.True(scout.asrcMotor.isPlaying && !F("Move Btn"));

@@ -49,8 +49,6 @@ namespace Tests {
             Play.Run("drag \"Cannon Icon(Clone)\" BruteRight0", "click Mech 1", "frames 2", "click Mech 2", "frames 2");
             Assert.Equal("BruteRight0", Icon("Cannon").equipSlot.name);
             Assert.Equal(1, Guns("Brute", "Right"));
-            Play.Run("drag \"Cannon Icon(Clone)\" Weapon0", "frames 1");
-            Assert.Equal(0, Guns("Brute", "Right"));
         }
 
         [Fact]

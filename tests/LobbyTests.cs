@@ -62,7 +62,7 @@ namespace Tests {
             Play.Start("Lobby");
             var banner = Play.Get<CrazyBanner>("Crazy Banner");
             Assert.True(banner.isVisible);
-            Play.Run("click Map 5");
+            Play.Run("frames 1", "click Map 5");
             Assert.Equal("Farm", Scene);
             Assert.False(banner.isVisible);
         }

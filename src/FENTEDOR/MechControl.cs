@@ -358,10 +358,11 @@ public class MechControl : MonoBehaviour
 	}
 
 	IEnumerator doTravelToDestination(){
-		// Set before travel starts: FixedUpdate measures the distance, motion and time from them
-		// while the agent wakes.
+		// Set before travel starts: FixedUpdate measures the distance, motion and time from them,
+		// and keeps the travel flag from the previous trip's reachedPos, while the agent wakes.
 		startTravelPos = prevTravelPos = tf.position;
 		startTravelTime = Time.time;
+		reachedPos = false;
 		mech.isTravelingToGoal = true;
 		mech.rb.isKinematic = true;
 		mech.enableNavAgent(true);

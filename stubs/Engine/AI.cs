@@ -22,7 +22,8 @@ namespace UnityEngine.AI {
         [System.NonSerialized] bool hasDest, stopped;
         public bool isStopped { get => stopped; set => stopped = value; }
         public bool pathPending => false;
-        public float remainingDistance => hasDest ? Flat(dest - transform.position).magnitude : 0;
+        // Within 1e-4 of the goal (where the walk stops) counts as there.
+        public float remainingDistance => hasDest ? Mathf.Max(0, Flat(dest - transform.position).magnitude - 1e-4f) : 0;
         public NavMeshPath path => new NavMeshPath { corners = hasDest ? new[] { transform.position, dest } : new Vector3[0] };
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
         public bool SetDestination(Vector3 target) {

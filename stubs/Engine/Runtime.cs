@@ -31,20 +31,24 @@ namespace UnityEngine {
     }
 
     public static class Input {
-        internal static HashSet<KeyCode> hostKeys = new(), held = new(), down = new(), up = new();
+        internal static HashSet<KeyCode> hostKeys = new(), held = new(), down = new(), up = new(), released = new(), pressedAgain = new();
         static float h, v;
         public static Vector3 mousePosition => Host.mousePosition;
         internal static void SetMouse(int b, bool held) { if (b >= 0 && b <= 6) SetKey(KeyCode.Mouse0 + b, held); }
-        internal static void SetKey(KeyCode k, bool on) { if (on) hostKeys.Add(k); else hostKeys.Remove(k); }
+        // A key let go and pressed again between two frames is a new press.
+        internal static void SetKey(KeyCode k, bool on) {
+            if (on) { if (released.Contains(k)) pressedAgain.Add(k); hostKeys.Add(k); } else { hostKeys.Remove(k); if (held.Contains(k)) released.Add(k); }
+        }
         internal static void Apply() {
-            down = new HashSet<KeyCode>(hostKeys.Except(held));
+            down = new HashSet<KeyCode>(hostKeys.Except(held).Concat(pressedAgain.Intersect(hostKeys)));
+            released.Clear(); pressedAgain.Clear();
             up = new HashSet<KeyCode>(held.Except(hostKeys));
             held = new HashSet<KeyCode>(hostKeys);
             h = Smooth(h, Raw(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A));
             v = Smooth(v, Raw(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S));
         }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { hostKeys.Clear(); held.Clear(); down.Clear(); up.Clear(); h = v = 0; }
+        internal static void Reset() { hostKeys.Clear(); held.Clear(); released.Clear(); pressedAgain.Clear(); down.Clear(); up.Clear(); h = v = 0; }
         static float Raw(KeyCode p1, KeyCode p2, KeyCode n1, KeyCode n2) => (GetKey(p1) || GetKey(p2) ? 1 : 0) - (GetKey(n1) || GetKey(n2) ? 1 : 0);
         static float Smooth(float cur, float raw) {
             if (raw != 0 && cur != 0 && Math.Sign(raw) != Math.Sign(cur)) cur = 0;
