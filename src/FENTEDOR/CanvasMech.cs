@@ -130,7 +130,7 @@ namespace FENTEDOR {
 		}
 
 		public void updateCrouchBtn () {
-			duckBtn.gameObject.GetComponentInChildren<Text>(true).text = GameManagerSquad.s.activeTurnMech.isCrouching ? "Stand" : "Crouch";
+			duckBtn.GetComponentInChildren<Text>(true).text = GameManagerSquad.s.activeTurnMech.isCrouching ? "Stand" : "Crouch";
 			duckBtn.gameObject.SetActive(GameManagerSquad.s.activeTurnMech.canToggleCrouch);
 		}
 
