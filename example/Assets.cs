@@ -1,7 +1,6 @@
 // Assets shared by the Garage and the Battle scene (settings, item and icon prefabs), made once per process and kept across loads.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using FENTEDOR;
 using UnityEngine;
 using UnityEngine.UI;
@@ -92,14 +91,5 @@ namespace Example {
             Kit.Asset<EquipmentSettings>(name, e => { e.weapons = new List<LabItem>(weapons); e.buffs = new List<LabItem> { buff }; });
 
         public static RectTransform Rect(GameObject go) => go.AddComponent<RectTransform>();
-
-        public static void Put(object target, string member, object value) {
-            const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            var t = target.GetType();
-            var fi = t.GetField(member, f);
-            if (fi != null) { fi.SetValue(target, value); return; }
-            var pi = t.GetProperty(member, f);
-            if (pi != null && pi.CanWrite) pi.SetValue(target, value);
-        }
     }
 }
