@@ -33,6 +33,7 @@ namespace Example {
                 s.title = "FENTEDOR"; s.displayTitle = "FENTEDOR"; s.gameVersion = "1"; s.displayVersion = "1.0";
                 s.isMultiplayer = false; s.garageSceneName = "Garage"; s.startSkillPoints = 10;
                 s.bulletLayerMask = LayerMask.GetMask("Default", "Ground", "Player", "EnergyShield", "Wall");
+                s.navType = Enum.TryParse(Environment.GetEnvironmentVariable("NAV"), out NavType nav) ? nav : NavType.BlinkClick;
             });
             _mechSettings = new[] {
                 Kit.Asset<MechAbilitySettings>("Scout", m => {

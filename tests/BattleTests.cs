@@ -43,7 +43,8 @@ namespace Tests {
             Assert.True(Txt("Round Txt") == "Round 1" && M("Scout").selectCircle.activeSelf);
             Assert.Equal("BlasterCannonGrenade", Txt("Gun 1/Stats/Name") + Txt("Gun 2/Stats/Name") + Txt("Gun 3/Stats/Name"));
             Assert.Equal("Cost: 25Heat: 40", Txt("Gun 2/Stats/Cost") + Txt("Gun 2/Stats/Heat"));
-            R("click End Turn Btn");
+            R("click Gun 3", "click End Turn Btn");
+            Assert.False(AimSelector.s.isAiming);
             Assert.True(M("Brute").selectCircle.activeSelf && !M("Scout").selectCircle.activeSelf);
             Assert.Equal("CannonCrouch", Txt("Gun 1/Stats/Name") + Txt("Crouch Btn/Text"));
             Assert.Null(F("Gun 2"));
@@ -71,8 +72,9 @@ namespace Tests {
 
         [Fact]
         public void MoveByClickAndDrag() {
+            System.Environment.SetEnvironmentVariable("NAV", "ClickAndDrag");
             var scout = Start();
-            scout.mechControl.navType = NavType.ClickAndDrag;
+            System.Environment.SetEnvironmentVariable("NAV", null);
             R("point Scout", "frames 1", "press", "frames 1", "point -10 0 -8", "frames 3");
             Assert.Equal(12, F("Destination Line").transform.localScale.z * (F("Arrow") ? 1 : 0), 0);
             R("release", "wait 2");
@@ -87,6 +89,7 @@ namespace Tests {
             R("frames 1", "release", "frames 40");
             Assert.True(scout.enemyTarget == bot && !M("Bot 2").selectCircle.activeSelf);
             R("click Gun 2");
+            Assert.Contains("scaleX=0.75", R("show Weapons Bar"));
             Assert.InRange(bot.health, 38, 39.5f);
             Assert.Equal((40f, 20f, 75f), (scout.temperature, bot.temperature, scout.gunventory.weaponsEnergy));
             Assert.True(LockTurnWhileAlive.isLocked && R("show Gun 2").Contains("[not interactable]"));
@@ -142,7 +145,10 @@ namespace Tests {
             scout.addHealth(-50, InjuryCause.Projectile);
             Assert.Equal(1.2f, F("Canvas/Health Bar/Fill").transform.localScale.x + scout.infoPanel.healthRect.localScale.x, 3);
             Assert.True(EZCameraShake.CameraShaker.Instance.isShaking);
+            brute.addHealth(-100);
+            Assert.Equal(0.6f, F("Canvas/Health Bar/Fill").transform.localScale.x, 3);
             R("click End Turn Btn", "wait 2");
+            Assert.Equal(0.5f, F("Canvas/Health Bar/Fill").transform.localScale.x, 3);
             var cam = Camera.main.transform;
             var before = cam.position;
             Assert.True(F("CamBlocker") && Mathf.Abs(brute.tf.position.x - before.x) < 0.5f);

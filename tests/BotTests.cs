@@ -18,19 +18,25 @@ namespace Tests {
         [Fact]
         public void BotsWalkAndShootTheMechInSightThenTheNextRoundStarts() {
             BattleTests.Start();
-            Mech scout = M("Scout"), brute = M("Brute"), bot = M("Bot 1");
+            Mech scout = M("Scout"), brute = M("Brute"), bot = M("Bot 1"), bot2 = M("Bot 2");
             Play.Run("move Brute 40 0 -16", "click End Turn Btn", "click End Turn Btn");
             Assert.False(GameManagerSquad.s.isClientSquadTurn);
             Play.Run("wait 15");
             Assert.Equal("Round 2", BattleTests.Txt("Round Txt"));
             Assert.True(GameManagerSquad.s.isClientSquadTurn);
             Assert.InRange(bot.tf.position.z, 4, 6);
+            Assert.Equal(15, Vector3.Distance(bot2.tf.position, new Vector3(10, 0, 20)), 0);
+            Assert.True(scout.selectCircle.activeSelf);
             Assert.True(scout.dmgFromPentities[bot] > 0);
             Assert.True(scout.health < 100);
             Assert.Equal(200, brute.health);
             Assert.Empty(brute.dmgFromPentities);
             Assert.Equal(1, scout.motorEnergy);
             Assert.Equal(100, scout.gunventory.weaponsEnergy);
+            float dealt = bot2.totalDmgDealt;
+            Play.Run("click End Turn Btn", "click End Turn Btn", "wait 20");
+            Assert.Equal("Round 3", BattleTests.Txt("Round Txt"));
+            Assert.True(bot2.totalDmgDealt > dealt);
         }
 
         [Fact]
@@ -97,6 +103,8 @@ namespace Tests {
             Play.Run("move Scout 45 0 -16");
             Assert.False(scout.isInLineOfSightFrom(bot));
             Assert.Same(brute, Best());
+            Play.Run("move Projectile 150 2 -100", "move Brute 35 0 -20", "click End Turn Btn", "click End Turn Btn", "wait 5");
+            Assert.Equal("Round 2", BattleTests.Txt("Round Txt"));
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace FENTEDOR {
 	/// <summary>
 	/// Client aiming: the next press on the ground picks a point. A grenade gun fires at it,
 	/// otherwise onAimed gets it. Aiming lasts until that press is released, so nothing else
-	/// takes the press.
+	/// takes the press, or until a new client mech is selected.
 	/// </summary>
 	public class AimSelector : MonoBehaviour {
 		public static AimSelector s;
@@ -19,6 +19,10 @@ namespace FENTEDOR {
 
 		void Awake() {
 			s = this;
+		}
+
+		void Start() {
+			GameManagerSquad.s.OnClientSelectedNewEntity.AddListener(() => isAiming = picked = false);
 		}
 
 		public void startClientAimingMode(Gun gun, Action<Vector3> onAimed) {

@@ -96,9 +96,9 @@ namespace FENTEDOR
 		{
 			cCurBotTurn++;
 
-			// Ends the round once every bot has had a turn, or early when none can act, so a dead
-			// squad never stalls play.
-			if(cCurBotTurn >= bots.Length || !anyBotControllable())
+			// Ends the round once every bot has had a turn; a dead or overheated bot ends its own
+			// turn at once.
+			if(cCurBotTurn >= bots.Length)
 				allBotsFinishedTurn();
 			else
 				nextBotTakeTurn();

@@ -256,6 +256,8 @@ namespace FENTEDOR {
 			activeTurnPanel.SetActive(true);
 			updateTemperature(newMech.temperature);
 			updateCharge(ChargeType.Motor, newMech.motorEnergy);
+			if (newMech.gunventory) updateCharge(ChargeType.Weapons, newMech.gunventory.weaponsEnergy / 100f);
+			clientHealthbar.transform.localScale = new Vector3(Mathf.Clamp01(newMech.health / newMech.maxHealth), 1f, 1f);
 			if (!inited) init();
 			updateAvailableGunBtns();
 		}

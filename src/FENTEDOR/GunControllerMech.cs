@@ -23,6 +23,7 @@ namespace FENTEDOR {
 			}
 
 			owner.gunventory.weaponsEnergy -= gs.energyCost;
+			if (owner.ownerPlayer.isClient) CanvasMech.s.updateCharge(ChargeType.Weapons, owner.gunventory.weaponsEnergy / 100f);
 			owner.addHeat(gs.heatOnUse);
 			shoot();
 

@@ -229,11 +229,10 @@ namespace FENTEDOR {
                 EZCameraShake.CameraShaker.Instance?.ShakeOnce(intensity, 8f, .1f, .8f);
             }
 
-            if (tag == "Player" && CanvasMech.s.clientHealthbar) {
-                // The health bar x scale is health times 0.01, clamped to 0..1, so 100 health
-                // fills it.
+            if (CanvasMech.s.curClientMech == this && CanvasMech.s.clientHealthbar) {
+                // The health bar x scale is health over maxHealth, clamped to 0..1.
                 CanvasMech.s.clientHealthbar.transform.localScale = new Vector3(
-                    Mathf.Clamp01(health *0.01f), 1f,1f); // 1.0 = max health
+                    Mathf.Clamp01(health / maxHealth), 1f,1f); // 1.0 = max health
             }
         }
 
@@ -469,7 +468,8 @@ namespace FENTEDOR {
         }
 
         void handleClientSelectedNewMech() {
-            if (enemyTarget && enemyTarget.selectCircle) {
+            // A bot's target may be the client mech just selected, whose circle stays.
+            if (enemyTarget && enemyTarget.selectCircle && enemyTarget != Game.s.client.curEntity) {
                 enemyTarget.selectCircle.SetActive(false);
             }
         }

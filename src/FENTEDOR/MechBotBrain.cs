@@ -59,6 +59,12 @@ namespace FENTEDOR {
 
             var idealEnemyTarget = getIdealEnemtyTarget();
 
+            // A bot with no client mech in sight ends its turn.
+            if (!idealEnemyTarget) {
+                mech.finishTurn();
+                yield break;
+            }
+
             if (idealEnemyTarget) {
                 mech.targetEnemy(idealEnemyTarget);
             }

@@ -463,7 +463,7 @@ public class MechControl : MonoBehaviour
 				reachedDestination();
 				return;
 			}else{
-				Mech enemyTarget = GameManagerSquad.s.getClosestMechTo(mech, out float closestDist, false, true);
+				Mech enemyTarget = GameManagerSquad.s.getClosestMechTo(mech, out float closestDist, true, true);
 				if(enemyTarget == null){
 					reachedDestination();
 					return;

@@ -113,7 +113,7 @@ namespace UnityEngine {
         public static GameObject CreatePrimitive(PrimitiveType type) {
             var g = new GameObject(type.ToString());
             g.AddComponent<MeshFilter>().sharedMesh = Mesh.Cube();
-            g.AddComponent<MeshRenderer>();
+            g.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "Default-Material" };
             g.AddComponent<BoxCollider>();
             return g;
         }
