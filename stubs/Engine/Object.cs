@@ -124,14 +124,6 @@ namespace UnityEngine {
             var t = v.GetType();
             if (t.IsValueType) return v;
             if (map.TryGetValue(v, out var done)) return done;
-            if (v is Delegate dl) {
-                Delegate r = null;
-                foreach (var one in dl.GetInvocationList()) {
-                    var tg = one.Target is Object ? remap(one.Target) : one.Target;
-                    r = Delegate.Combine(r, ReferenceEquals(tg, one.Target) ? one : Delegate.CreateDelegate(t, tg, one.Method));
-                }
-                return r;
-            }
             if (v is Array a) {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
                 map[v] = na;
@@ -143,12 +135,6 @@ namespace UnityEngine {
                 map[v] = nl;
                 foreach (var x in l) nl.Add(CopyValue(x, remap, map, eng));
                 return nl;
-            }
-            if (v is IDictionary dc && t.IsGenericType) {
-                var nd = (IDictionary)Activator.CreateInstance(t);
-                map[v] = nd;
-                foreach (DictionaryEntry e in dc) nd[e.Key] = CopyValue(e.Value, remap, map, eng);
-                return nd;
             }
             var cf = t.GetMethod("CloneFor", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(Func<object, object>) }, null);
             if (cf != null) return map[v] = cf.Invoke(v, new object[] { remap });

@@ -30,12 +30,11 @@ namespace UnityEngine {
         public bool enabled = true, isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public virtual Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
         internal virtual bool Cast(Ray ray, float r, out RaycastHit hit) {
             hit = default;
             Bounds b = bounds; b.Expand(r * 2);
             if (!Physics.RayBox(ray, b, out float t, out Vector3 n)) return false;
-            hit = new RaycastHit { point = ray.GetPoint(t) - n * r, normal = n, distance = t, collider = this };
+            hit = new RaycastHit { point = ray.GetPoint(t) - n * r, distance = t, collider = this };
             return true;
         }
     }
@@ -60,10 +59,6 @@ namespace UnityEngine {
         internal Vector3 worldCenter => transform.TransformPoint(center);
         internal float worldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
         public override Bounds bounds => new Bounds(worldCenter, Vector3.one * (2 * worldRadius));
-        public override Vector3 ClosestPoint(Vector3 p) {
-            Vector3 d = p - worldCenter;
-            return d.magnitude <= worldRadius ? p : worldCenter + d.normalized * worldRadius;
-        }
         internal override bool Cast(Ray ray, float r, out RaycastHit hit) {
             hit = default;
             Vector3 c = worldCenter, oc = ray.origin - c, d = ray.direction;
@@ -72,7 +67,7 @@ namespace UnityEngine {
             float t = -b - Mathf.Sqrt(disc);
             if (t < 0) return false;
             Vector3 n = (ray.GetPoint(t) - c).normalized;
-            hit = new RaycastHit { point = ray.GetPoint(t) - n * r, normal = n, distance = t, collider = this };
+            hit = new RaycastHit { point = ray.GetPoint(t) - n * r, distance = t, collider = this };
             return true;
         }
     }
@@ -81,11 +76,10 @@ namespace UnityEngine {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
@@ -200,13 +194,10 @@ namespace UnityEngine {
             foreach (var kv in nowC)
                 if (!oldC.ContainsKey(kv.Key)) {
                     var (a, b) = kv.Value;
-                    Vector3 rv = Vel(a) - Vel(b);
-                    Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rv });
-                    Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rv });
+                    Send(a, "OnCollisionEnter", new Collision { collider = b });
+                    Send(b, "OnCollisionEnter", new Collision { collider = a });
                 }
         }
-
-        static Vector3 Vel(Collider c) { var rb = c.attachedRigidbody; return rb != null ? rb.velocity : Vector3.zero; }
 
         static bool Touch(Collider a, Bounds A, Collider b, Bounds B) {
             const float e = 1e-3f;

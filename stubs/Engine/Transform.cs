@@ -101,10 +101,9 @@ namespace UnityEngine {
     }
 
     public sealed class RectTransform : Transform {
-        Vector2 size = new Vector2(100, 100), amin = new Vector2(.5f, .5f), amax = new Vector2(.5f, .5f), piv = new Vector2(.5f, .5f);
+        Vector2 size = new Vector2(100, 100), amax = new Vector2(.5f, .5f), piv = new Vector2(.5f, .5f);
         void Changed() { if (go != null) Runner.Deliver(go, "OnRectTransformDimensionsChange", null); }
         public Vector2 sizeDelta { get => size; set { size = value; Changed(); } }
-        public Vector2 anchorMin { get => amin; set { amin = value; Changed(); } }
         public Vector2 anchorMax { get => amax; set { amax = value; Changed(); } }
         public Vector2 pivot { get => piv; set => piv = value; }
     }
