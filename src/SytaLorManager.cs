@@ -22,10 +22,7 @@ public class SytaLorManager : MonoBehaviour
     void countBotDestroyed()
     {
         numBotsDestroyed++;
-        if (botsDestroyedTxt)
-        {
-            botsDestroyedTxt.text = "Bots Destroyed: " + numBotsDestroyed;
-        }
+        botsDestroyedTxt.text = "Bots Destroyed: " + numBotsDestroyed;
     }
 
     public void MissionFailed()

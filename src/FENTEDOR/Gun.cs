@@ -13,10 +13,6 @@ namespace FENTEDOR {
 		// Set by reset: a gun fired while the mouse button is held waits for its release first.
 		[System.NonSerialized] public bool waitForRelease;
 
-		void Awake() {
-			if (!gunController) gunController = GetComponent<GunController>();
-		}
-
 		public void reset() {
 			waitForRelease = true;
 			gunController.stop();

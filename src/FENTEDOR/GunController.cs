@@ -18,10 +18,6 @@ namespace FENTEDOR {
 
 		public PlayerEntity owner => gun.owner;
 
-		protected virtual void Awake() {
-			if (!gun) gun = GetComponent<Gun>();
-		}
-
 		public virtual void fire() {
 			if (!owner || Time.time < shotEndTime) return;
 			shotEndTime = Time.time + gun.gunSettings.burstDuration;
@@ -36,7 +32,6 @@ namespace FENTEDOR {
 
 		// Take the gun off its owner.
 		public void Drop() {
-			if (!owner) return;
 			if (owner.gunventory) owner.gunventory.UnEquipGun(gun);
 			else owner.Drop(gun);
 		}

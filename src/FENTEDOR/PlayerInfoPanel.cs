@@ -21,7 +21,7 @@ namespace FENTEDOR {
 		}
 
 		void show(Text txt, float amount, string hideMethod) {
-			if (!txt || amount == 0) return;
+			if (amount == 0) return;
 			txt.text = (amount > 0 ? "+" : "") + Mathf.Round(amount);
 			txt.gameObject.SetActive(true);
 			CancelInvoke(hideMethod);

@@ -8,7 +8,7 @@ namespace FENTEDOR {
 		public Transform followTF;
 
 		void LateUpdate() {
-			if (followTF) transform.position = followTF.position;
+			transform.position = followTF.position;
 		}
 	}
 }
