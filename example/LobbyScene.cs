@@ -30,6 +30,7 @@ namespace Example {
             Map(shop.transform, 5, 0);
             Map(shop.transform, 10, 750);
             Map(shop.transform, 25, 2500);
+            Kit.Add<CrazyGames.CrazyAds>(Kit.Obj("CrazyAds"));
             var banner = Kit.Add<CrazyBanner>(Kit.Obj("Crazy Banner", canvas));
             Kit.Add<CrazyBannerManager>(Kit.Obj("Crazy Banner Manager", canvas), m => m.crazyBanner = banner);
             Kit.Add<GameDistributionLobbyAd>(Kit.Obj("GameDistribution Lobby Ad"));

@@ -61,10 +61,13 @@ namespace Tests {
         public void CrazyGamesBannerIsVisibleInTheLobbyAndHiddenOnLeaving() {
             Play.Start("Lobby");
             var banner = Play.Get<CrazyBanner>("Crazy Banner");
+            var ads = Play.Get<CrazyGames.CrazyAds>("CrazyAds");
             Assert.True(banner.isVisible);
+            Assert.Equal(new[] { banner }, ads.displayedBanners);
             Play.Run("frames 1", "click Map 5");
             Assert.Equal("Farm", Scene);
             Assert.False(banner.isVisible);
+            Assert.Empty(ads.displayedBanners);
         }
 
         [Fact]
