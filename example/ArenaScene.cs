@@ -1,7 +1,5 @@
 // The Arena scene (Martian): the client's car and its gun, the enemy bot and items, asteroids and orbs, admin chat, pause, sounds and combined meshes.
 using System;
-using System.Collections;
-using System.Reflection;
 using FENTEDOR;
 using Martian;
 using Photon.Pun;
@@ -40,14 +38,14 @@ namespace Example {
             var gc = Kit.Add<GunController>(gun, g => g.baseDmg = 20);
             gc.gun = Kit.Add<Gun>(gun, g => { g.settings = gs; g.gunController = gc; });
             var c = Kit.Add<Car>(car, e => {
-                Fill(e); e.autoPickupItems.Add(gc.gun); e.MaxSpeed = 30; e.speed = 1; e.steerSpeed = 2; e.turboCoef = 2;
+                Kit.Fill(e); e.autoPickupItems.Add(gc.gun); e.MaxSpeed = 30; e.speed = 1; e.steerSpeed = 2; e.turboCoef = 2;
                 e.bodyCol = car.GetComponent<Collider>(); e.EngineTrail = Kit.Obj("EngineTrail", car, new Vector3(0, 0.5f, -1.2f));
                 e.equipment = Kit.Asset<EquipmentSettings>("CarEquipment");
             });
             Kit.Add<PlayerController>(car);
             var bot = Kit.Cube("EnemyBot", null, new Vector3(40, 0.5f, 40), Vector3.one);
             bot.tag = "Enemy"; bot.layer = LayerMask.NameToLayer("Enemy");
-            Kit.Add<EnemyBot>(bot, e => { Fill(e); e.speed = 10; });
+            Kit.Add<EnemyBot>(bot, e => { Kit.Fill(e); e.speed = 10; });
             Kit.Add<Martian.GameManager>(Kit.Obj("GameManager"), g => g.clientCar = c);
 
 
@@ -128,13 +126,6 @@ namespace Example {
             var v = new Vector3[8];
             for (int i = 0; i < 8; i++) v[i] = new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2) - 0.5f);
             return new Mesh { name = "Box", vertices = v, triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 } };
-        }
-
-        static void Fill(object o) {
-            for (var t = o.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.GetValue(o) == null && (f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
-                        f.SetValue(o, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
         }
     }
 }

@@ -11,18 +11,10 @@ namespace Example {
         static GameSettingsMech _settings;
         static MechAbilitySettings[] _mechSettings;
         static EquipmentSettings[] _equipment;
-        static Gun[] _guns;
-        static Item _buff;
-        static LabItem[] _weaponIcons;
-        static LabItem _buffIcon;
 
         public static GameSettingsMech settings { get { Make(); return _settings; } }
         public static MechAbilitySettings[] mechSettings { get { Make(); return _mechSettings; } }
         public static EquipmentSettings[] equipment { get { Make(); return _equipment; } }
-        public static Gun[] guns { get { Make(); return _guns; } }
-        public static Item buff { get { Make(); return _buff; } }
-        public static LabItem[] weaponIcons { get { Make(); return _weaponIcons; } }
-        public static LabItem buffIcon { get { Make(); return _buffIcon; } }
 
         public static void Reset() { made = false; Make(); }
 
@@ -44,7 +36,7 @@ namespace Example {
                     m.maxTravelDist = 12; m.TravelDistUpgradeLimit = 36; m.travelHeat = 2; m.cooldownRate = 15; m.crouchMoveCost = 30;
                 }),
             };
-            _guns = new[] {
+            var guns = new[] {
                 MakeGun("Blaster", 1, 1, 30, 12, 20, 1, false, 15),
                 MakeGun("Cannon", 2, 1, 60, 25, 40, 2, false, 35),
                 MakeGun("Grenade", 1, 1, 20, 30, 30, 3, true, 25),
@@ -52,18 +44,18 @@ namespace Example {
             var bs = Kit.Asset<BuffSettings>("Repair", b => {
                 b.nickname = "Repair"; b.type = BuffType.HealthBoost; b.useType = BuffUseType.OneTime; b.influence = 50;
             });
-            _buff = Kit.Add<Item>(Host.Prefab("Repair"), i => i.settings = bs);
-            _weaponIcons = Array.ConvertAll(_guns, g => Icon<LabItemWeapon>(g, ItemType.Weapon));
-            _buffIcon = Icon<LabItem>(_buff, ItemType.Buff);
+            var buff = Kit.Add<Item>(Host.Prefab("Repair"), i => i.settings = bs);
+            var weaponIcons = Array.ConvertAll(guns, g => Icon<LabItemWeapon>(g, ItemType.Weapon));
+            var buffIcon = Icon<LabItem>(buff, ItemType.Buff);
             _equipment = new[] {
-                Equip("Scout Equipment", _weaponIcons, _buffIcon),
-                Equip("Brute Equipment", new[] { _weaponIcons[1], _weaponIcons[0] }, _buffIcon),
+                Equip("Scout Equipment", weaponIcons, buffIcon),
+                Equip("Brute Equipment", new[] { weaponIcons[1], weaponIcons[0] }, buffIcon),
             };
             // As saved on the assets: Scout carries its three guns on the left, right and torso grids, Brute a cannon.
             for (int m = 0; m < 2; m++)
                 for (int g = 0; g < 3 - 2 * m; g++)
                     _equipment[m].assignments.Add(new EquipAssignment { itemType = ItemType.Weapon, inventoryID = g,
-                        equipGridID = g + 1, slotHolderType = (SlotHolderType)(g + 1), itemPrefab = _guns[g + m] });
+                        equipGridID = g + 1, slotHolderType = (SlotHolderType)(g + 1), itemPrefab = guns[g + m] });
         }
 
         static Gun MakeGun(string name, int w, int h, float range, float cost, float heat, int recharge, bool grenade, float dmg) {

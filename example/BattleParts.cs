@@ -1,5 +1,4 @@
 // The Battle scene's parts: a mech with all its children, the bots' own settings and guns, prefabs of the nametag, drop, salvage and projectile.
-using System.Collections.Generic;
 using FENTEDOR;
 using UnityEngine;
 using UnityEngine.AI;
@@ -7,8 +6,6 @@ using UnityEngine.UI;
 
 namespace Example {
     public static class BattleParts {
-        static readonly string[] sides = { "Left", "Right", "Torso" };
-        static readonly SlotHolderType[] holders = { SlotHolderType.LeftArm, SlotHolderType.RightArm, SlotHolderType.Torso };
 
         public static Mech Mech(string name, Transform parent, Vector3 pos, float yRot, bool client, int i) {
             var go = Kit.Obj(name, parent, pos);
@@ -45,9 +42,7 @@ namespace Example {
 
             mech.abilitySettings = mech.mechAbilities = client ? Assets.mechSettings[i] : BotSettings();
             mech.equipment = client ? Assets.equipment[i] : BotEquipment();
-            mech.disableInGarage = mech.clientOnlyComps = new MonoBehaviour[0];
-            mech.clientOnlyObjs = mech.enableIfNotClient = mech.deactivateOnDeathObjs = new GameObject[0];
-            mech.autoPickupItems = new List<Item>();
+            Kit.Fill(mech);
             mech.bodyCol = col;
             mech.simpleHealth = Kit.Add<SimpleHealth>(health, h => { h.healthbarTF = Assets.Rect(Kit.Obj("Bar", health)); h.healthTxt = htxt; });
             mech.selectCircle = C("SelectCircle", 0, 0, 0, false);
@@ -60,7 +55,7 @@ namespace Example {
             mech.sightTF = sight.transform;
             mech.asrcMotor = Kit.Add<AudioSource>(C("Motor", 0, 0, 0), a => { a.clip = new AudioClip("motor", 0.5f); a.playOnAwake = false; });
             for (int h = 0; h < 3; h++)
-                mech.gunHolders.Add(Kit.Add<GunHolder>(C(sides[h] + " Holder", 1.5f * (h == 0 ? -1 : h == 1 ? 1 : 0), 3, 0), g => g.slotHolderType = holders[h]));
+                mech.gunHolders.Add(Kit.Add<GunHolder>(C(Kit.sides[h] + " Holder", 1.5f * (h == 0 ? -1 : h == 1 ? 1 : 0), 3, 0), g => g.slotHolderType = Kit.holders[h]));
             Kit.Add<GunventoryContainer>(C("Gunventory", 0, 0, 0));
 
             Kit.Set(mc, "arrowDestination", C("Arrow", 0, 2, 0, false));
@@ -90,7 +85,7 @@ namespace Example {
                 for (int g = 0; g < 2; g++) {
                     var icon = Kit.Add<LabItemWeapon>(Host.Prefab(guns[g].name + " Icon"), l => { l.itemPrefab = guns[g]; l.type = ItemType.Weapon; });
                     e.weapons.Add(icon);
-                    e.assignments.Add(new EquipAssignment { itemType = ItemType.Weapon, inventoryID = g, equipGridID = 1, slotIndex = g, slotHolderType = holders[g], itemPrefab = guns[g] });
+                    e.assignments.Add(new EquipAssignment { itemType = ItemType.Weapon, inventoryID = g, equipGridID = 1, slotIndex = g, slotHolderType = Kit.holders[g], itemPrefab = guns[g] });
                 }
             });
         }

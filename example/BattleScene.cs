@@ -14,7 +14,7 @@ namespace Example {
             Kit.Add<GameData>(game, g => g.settings = settings);
             Kit.Add<Game>(game);
 
-            var canvasGo = UI("Canvas", null, new Vector3(640, 360, 0));
+            var canvasGo = Kit.UI("Canvas", null, new Vector3(640, 360, 0));
             var cv = Kit.Add<CanvasMech>(canvasGo);
             var canvas = canvasGo.transform;
             var cam = Kit.Obj("Main Camera", (Transform)null, new Vector3(-10, 12, -40));
@@ -45,17 +45,17 @@ namespace Example {
             Kit.Btn("Quit Btn", canvas, gm.quitGame, "Quit");
             cv.sndChangeWeapon = new AudioClip("change weapon", 0.3f);
 
-            var panel = UI("Turn Panel", canvas, new Vector3(640, 80, 0));
+            var panel = Kit.UI("Turn Panel", canvas, new Vector3(640, 80, 0));
             cv.activeTurnPanel = panel;
             cv.moveBtn = Kit.Btn("Move Btn", panel.transform, null, "Move");
             cv.endTurnBtn = Kit.Btn("End Turn Btn", panel.transform, null, "End Turn");
             cv.defendBtn = Kit.Btn("Defend Btn", panel.transform, null, "Defend");
             cv.duckBtn = Kit.Btn("Crouch Btn", panel.transform, null, "Crouch");
             cv.healthDropBtn = Kit.Btn("Health Drop Btn", panel.transform, null, "Health Drop");
-            cv.gunBtnsContainer = UI("Guns", panel.transform, new Vector3(640, 140, 0)).transform;
+            cv.gunBtnsContainer = Kit.UI("Guns", panel.transform, new Vector3(640, 140, 0)).transform;
             for (int i = 0; i < 3; i++) {
                 var b = Kit.Btn("Gun " + (i + 1), cv.gunBtnsContainer);
-                UI("Recharge", b.transform, new Vector3(540 + 100 * i, 120, 0));
+                Kit.UI("Recharge", b.transform, new Vector3(540 + 100 * i, 120, 0));
                 var stats = Kit.Obj("Stats", b.transform);
                 foreach (var n in new[] { "Name", "Cost", "Heat" }) Kit.Txt(n, stats.transform);
             }
@@ -77,17 +77,10 @@ namespace Example {
             BattleParts.Projectile("Stray Projectile", new Vector3(50, 2, -40));
         }
 
-        static GameObject UI(string name, Transform parent, Vector3 pos) {
-            var go = Kit.Obj(name, parent);
-            Assets.Rect(go);
-            go.transform.position = pos;
-            return go;
-        }
-
         static RectTransform Bar(string name, Transform parent, float y) {
-            var back = UI(name, parent, new Vector3(120, y, 0));
+            var back = Kit.UI(name, parent, new Vector3(120, y, 0));
             Kit.Add<Image>(back, i => i.color = new Color(0, 0, 0, 0));
-            var fill = UI("Fill", back.transform, new Vector3(120, y, 0));
+            var fill = Kit.UI("Fill", back.transform, new Vector3(120, y, 0));
             Kit.Add<Image>(fill);
             return fill.GetComponent<RectTransform>();
         }

@@ -1,5 +1,4 @@
 // The SytaLor scene: GameManagerSquad with the SytaLor title in Single mode and its client mech, the mech HUD, SytaLorManager, a Drive object and EnemyBotBorg bots.
-using System.Collections.Generic;
 using FENTEDOR;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,9 +23,7 @@ namespace Example {
                 m.abilitySettings = Kit.Asset<MechAbilitySettings>("SytaLor Mech", a => {
                     a.nickname = "SytaLor"; a.MaxHealth = 100; a.Armor = 0.2f; a.HeatArmor = 0.1f; a.cooldownRate = 25; a.crouchMoveCost = 20;
                 });
-                m.autoPickupItems = new List<Item>();
-                m.clientOnlyComps = m.disableInGarage = new MonoBehaviour[0];
-                m.clientOnlyObjs = m.enableIfNotClient = m.deactivateOnDeathObjs = new GameObject[0];
+                Kit.Fill(m);
             });
             Kit.Add<SytaLor.Drive>(Kit.Cube("Drive", null, new Vector3(0, 1, -4), Vector3.one));
             for (int i = 1; i <= 3; i++) Kit.Add<EnemyBotBorg>(Kit.Cube("Borg " + i, null, new Vector3(i * 3 - 6, 1, 8), Vector3.one)).gameObject.tag = "Enemy";

@@ -130,7 +130,7 @@ namespace Tests {
         public void EquipGridFitsWithinItsEdgesAndFreeCells() {
             Open();
             var grid = Play.Get<LabEquipGrid>("ScoutLeft Grid");
-            Gun blaster = Assets.guns[0], cannon = Assets.guns[1];
+            Item blaster = Icon("Blaster").itemPrefab, cannon = Icon("Cannon").itemPrefab;
             Assert.True(grid.ItemCanFit(grid.slots[0], cannon));
             Assert.False(grid.ItemCanFit(grid.slots[1], cannon));
             Assert.False(Play.Get<LabEquipGrid>("ScoutTorso Grid").ItemCanFit(Play.Get<LabEquipSlot>("ScoutTorso0"), cannon));
