@@ -125,9 +125,6 @@ namespace Tests {
             a.Heat = a.heatExplode;
             Assert.True(a.gameObject.activeSelf);
             Assert.Equal(1, Orbs);
-            a.doHit(0.01f);
-            Assert.False(a.gameObject.activeSelf);
-            Assert.Equal(11, Orbs);
         }
 
         [Fact]

@@ -59,12 +59,14 @@ namespace Tests {
             Assert.Contains("scaleX=0.25", R("show Motor Bar"));
             R("click Move Btn", "wait 2");
             Assert.Equal(-5, scout.tf.position.z, 1);
-            Assert.Equal(15.25f, scout.motorEnergy + scout.temperature, 2);
+            Assert.Equal(0.25f, scout.motorEnergy, 2);
+            Assert.Equal(15, scout.temperature, 2);
             Press(-10, 10);
             Assert.Contains(Object.FindObjectsOfType<Renderer>(), r => r.sharedMaterial == scout.mechControl.pathMaterialRed);
             R("key C", "wait 1.5");
             Assert.NotNull(F("End Turn Btn"));
-            Assert.Equal(0, scout.motorEnergy + scout.tf.position.z, 1);
+            Assert.Equal(0, scout.motorEnergy, 1);
+            Assert.Equal(0, scout.tf.position.z, 1);
             Press(-15, 15);
             Assert.True(scout.asrcMotor.isPlaying && !F("Move Btn"));
         }
@@ -140,7 +142,8 @@ namespace Tests {
             Assert.Contains("color(1.00, 0.30, 0.30, 0.15)", R("show Bot 1/NametagPos"));
             Assert.Null(F("CamBlocker"));
             scout.addHealth(-50, InjuryCause.Projectile);
-            Assert.Equal(1.2f, F("Canvas/Health Bar/Fill").transform.localScale.x + scout.infoPanel.healthRect.localScale.x, 3);
+            Assert.Equal(0.6f, F("Canvas/Health Bar/Fill").transform.localScale.x, 3);
+            Assert.Equal(0.6f, scout.infoPanel.healthRect.localScale.x, 3);
             Assert.True(EZCameraShake.CameraShaker.Instance.isShaking);
             R("click End Turn Btn", "wait 2");
             var cam = Camera.main.transform;

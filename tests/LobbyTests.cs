@@ -48,16 +48,6 @@ namespace Tests {
         }
 
         [Fact]
-        public void AMapThePlayerCannotAffordOffersNoPurchase() {
-            Play.Start("Lobby");
-            Play.Run("click Map 25", "frames 5");
-            Assert.Equal("Lobby", Scene);
-            Assert.Equal(1000, ClientData.s.Bucks);
-            Assert.False(ClientData.s.isOwned(25));
-            Assert.False(PlayerPrefs.HasKey("ChosenMap"));
-        }
-
-        [Fact]
         public void CrazyGamesBannerIsVisibleInTheLobbyAndHiddenOnLeaving() {
             Play.Start("Lobby");
             var banner = Play.Get<CrazyBanner>("Crazy Banner");

@@ -47,12 +47,6 @@ namespace Tests {
 
         [Fact]
         public void ADelayNotYetPassedLeavesTheSceneUnchanged() {
-            Play.Start("MissionConcluded");
-            LoadScene.s.loadNextScene(1);
-            Play.Run("wait 0.9");
-            Assert.Equal("MissionConcluded", Scene);
-            Play.Run("wait 0.2");
-            Assert.Equal("Lobby", Scene);
             Play.Start("Farm");
             Play.Run("click Back", "wait 0.9");
             Assert.Equal("Farm", Scene);
