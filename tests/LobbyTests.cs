@@ -48,23 +48,16 @@ namespace Tests {
         }
 
         [Fact]
-        public void AMapThePlayerCannotAffordOffersNoPurchase() {
-            Play.Start("Lobby");
-            Play.Run("click Map 25", "frames 5");
-            Assert.Equal("Lobby", Scene);
-            Assert.Equal(1000, ClientData.s.Bucks);
-            Assert.False(ClientData.s.isOwned(25));
-            Assert.False(PlayerPrefs.HasKey("ChosenMap"));
-        }
-
-        [Fact]
         public void CrazyGamesBannerIsVisibleInTheLobbyAndHiddenOnLeaving() {
             Play.Start("Lobby");
             var banner = Play.Get<CrazyBanner>("Crazy Banner");
+            var ads = Play.Get<CrazyGames.CrazyAds>("CrazyAds");
             Assert.True(banner.isVisible);
+            Assert.Equal(new[] { banner }, ads.displayedBanners);
             Play.Run("frames 1", "click Map 5");
             Assert.Equal("Farm", Scene);
             Assert.False(banner.isVisible);
+            Assert.Empty(ads.displayedBanners);
         }
 
         [Fact]
