@@ -169,7 +169,7 @@ namespace Tests {
             scout.defendThisTurn();
             scout.addHealth(-20, InjuryCause.Projectile);
             Assert.Equal(92, scout.health, 3);
-            Assert.Equal(90f, (float)Kit.Get(scout.GetComponentInChildren<Defend>(), "_shieldHealth"), 3);
+            Assert.Equal(90f, (float)typeof(Defend).GetField("_shieldHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scout.GetComponentInChildren<Defend>()), 3);
             scout.addHealth(-200, InjuryCause.Projectile);
             brute.addHealth(-10, InjuryCause.Projectile, scout);
             Assert.True(!scout.isShielded && scout.firedOnFriendlyThisTurn);

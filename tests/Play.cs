@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -26,15 +25,5 @@ namespace Tests {
         public static GameObject Find(string path) => Commands.FindPath(path);
 
         public static T Get<T>(string path) where T : Component => Commands.FindPath(path).GetComponent<T>();
-    }
-
-    // Reads a field by name, private too, declared on the object's class or a base class.
-    public static class Kit {
-        public static object Get(object target, string field) {
-            for (var t = target.GetType(); ; t = t.BaseType) {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(target);
-            }
-        }
     }
 }
