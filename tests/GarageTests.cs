@@ -46,9 +46,11 @@ namespace Tests {
             Assert.True(Assets.equipment[1].GetAssignmentFor(Icon("Blaster"), out var saved));
             Assert.Equal(2, saved.slotIndex);
 
-            Play.Run("drag \"Cannon Icon(Clone)\" BruteRight0", "click Mech 1", "frames 2", "click Mech 2", "frames 2");
+            // Chosen under the Buffs tab, the mech is rebuilt just the same.
+            Play.Run("drag \"Cannon Icon(Clone)\" BruteRight0", "click Mech 1", "frames 2", "click Buffs", "click Mech 2", "frames 2", "click Weapons");
             Assert.Equal("BruteRight0", Icon("Cannon").equipSlot.name);
             Assert.Equal(1, Guns("Brute", "Right"));
+            Assert.Equal("200 / 400", Val("Health"));
         }
 
         [Fact]

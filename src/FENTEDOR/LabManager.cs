@@ -230,7 +230,7 @@ namespace FENTEDOR
 
         Dictionary<int, LabEquipGrid> GetEquipGridDicFor(Transform equipPanelsContainer)
         {
-            var slotsList = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>();
+            var slotsList = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>(true);
             Dictionary<int, LabEquipGrid> dic = new Dictionary<int, LabEquipGrid>();
             foreach (var eqGrid in slotsList)
             {
@@ -287,7 +287,7 @@ namespace FENTEDOR
             Transform equipPanelsMoreInfo = null;
             if (itemIconPrefab.type == ItemType.Weapon)
             {
-                equipPanelsMoreInfo = equipPanelsBody;
+                equipPanelsMoreInfo = equipPanelsBody.GetChild(curModelID);
             }
             else if (itemIconPrefab.type == ItemType.Buff)
             {
