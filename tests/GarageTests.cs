@@ -87,6 +87,8 @@ namespace Tests {
             Assert.True(Assets.equipment[0].GetAssignmentFor(Icon("Blaster"), out a));
             Assert.Equal(0, a.equipGridID);
             Assert.Equal(5, a.slotIndex);
+            Play.Run("drag \"Cannon Icon(Clone)\" Weapon2", "frames 1");
+            Assert.Equal("Weapon1", Icon("Cannon").equipSlot.name);
         }
 
         [Fact]

@@ -274,9 +274,6 @@ namespace FENTEDOR
                 ShowItem(item, buffCounter);
                 buffCounter++;
             }
-            // The unequipped weapon grid is emptied again after filling. Its occupancy is not
-            // kept, only the icon positions.
-            unequipedSlotsGridWeapons.RemoveAllItems();
         }
 
         void ShowItem(LabItem itemIconPrefab, int inventoryID)
