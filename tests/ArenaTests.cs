@@ -36,7 +36,9 @@ namespace Tests {
         public void TheBotHeadsForTheWeaponPicksItUpThenChasesTheCar() {
             Play.Start("Arena");
             var bot = Play.Get<EnemyBot>("EnemyBot"); var weapon = Play.Get<Weapon>("Weapon");
-            Play.Run("frames 1");
+            var errors = "";
+            Application.logMessageReceived += (c, st, t) => errors += t == LogType.Log ? "" : c;
+            Play.Run("move Car 40 0.5 5", "frames 1");
             Assert.Same(weapon.transform, bot.target);
             Play.Run("wait 2");
             Assert.Same(bot, weapon.owner);
@@ -44,6 +46,10 @@ namespace Tests {
             float d = Vector3.Distance(bot.transform.position, Car.transform.position);
             Play.Run("frames 20");
             Assert.Equal(d - 4, Vector3.Distance(bot.transform.position, Car.transform.position), 1);
+            // Shot dead by the car (the first click closes the pause panel), the bot dies as its owner's.
+            Play.Run("press", "frames 1", "release", "frames 1", "press", "wait 2");
+            Assert.False(bot.isAlive || bot.GetComponent<Collider>().enabled);
+            Assert.Equal("", errors);
         }
 
         [Fact]

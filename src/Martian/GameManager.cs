@@ -5,7 +5,7 @@ namespace Martian
 {
     /// <summary>
     /// Starts the Martian world: the client Player is made if there is none and put into its car,
-    /// so Game.s.client.curEntity is set.
+    /// so Game.s.client.curEntity is set; each EnemyBot is given a bot Player as its owner.
     /// </summary>
     public class GameManager : MonoBehaviour
     {
@@ -30,6 +30,11 @@ namespace Martian
             }
             clientCar.assignOwner(Game.s.client);
             clientCar.insertPlayer(Game.s.client);
+
+            Player bot = new Player();
+            bot.init(PlayerType.Bot, Game.s.client.enemyTeamName);
+            bot.nickname = "Bot";
+            foreach (var e in FindObjectsOfType<EnemyBot>()) e.assignOwner(bot);
         }
     }
 }
