@@ -7,15 +7,16 @@ namespace Example {
     public static class BuildingScene {
         public static void Build() {
             Kit.Cube("Ground", null, new Vector3(0, -0.5f, 0), new Vector3(60, 1, 20));
-            Body("Player", -4, "Player");
+            Kit.Add<Rigidbody>(Body("Player", -4, "Player"));
             Body("Visitor", -2, "Player");
             Body("DoorOpener", 2, "Untagged");
             var canvas = Kit.Obj("Canvas").transform;
 
             var elevator = Kit.Add<ElevatorManager>(Kit.Obj("Elevator", (Transform)null, new Vector3(-20, 0, 0)));
             var car = Kit.Obj("Car", elevator.gameObject, new Vector3(-20, 0, 0));
+            Kit.Cube("Car Floor", car.transform, new Vector3(-20, -0.05f, 0), new Vector3(4, 0.1f, 3));
             Trigger("Button", car.transform, new Vector3(-20, 0.6f, 0), Vector3.one).AddComponent<PlayerStartElevator>();
-            var door = Kit.Cube("Front Door", elevator.transform, new Vector3(-20, 1.5f, 1.5f), new Vector3(2, 3, 0.2f));
+            var door = Kit.Cube("Front Door", car.transform, new Vector3(-20, 1.5f, 1.5f), new Vector3(2, 3, 0.2f));
             Kit.Add<Animator>(door);
             elevator.frontDoor = Kit.Add<FrontDoor>(door);
             elevator.elevatorCar = car.transform;
@@ -42,7 +43,11 @@ namespace Example {
             Kit.Add<ParticleSound>(sparks, s => { s.emitter = ps; s.OnBirthSound = new AudioClip("Spark", 0.01f); });
         }
 
-        static void Body(string name, float x, string tag) => Kit.Cube(name, null, new Vector3(x, 0.5f, -8), Vector3.one).tag = tag;
+        static GameObject Body(string name, float x, string tag) {
+            var go = Kit.Cube(name, null, new Vector3(x, 0.5f, -8), Vector3.one);
+            go.tag = tag;
+            return go;
+        }
 
         static GameObject Trigger(string name, Transform parent, Vector3 pos, Vector3 scale) {
             var go = Kit.Cube(name, parent, pos, scale);

@@ -14,9 +14,12 @@ namespace Tests {
             var door = Play.Get<FrontDoor>("Front Door");
             var anim = door.GetComponent<Animator>();
             var car = Play.Find("Car").transform;
+            var player = Play.Find("Player").transform;
             Assert.True(anim.GetBool("MoveDown"));
             Play.Run("move Player -20 0.5 0", "wait 2.2");
             Assert.Equal(4, car.position.y, 2);
+            Assert.Equal(4.5f, player.position.y, 2);
+            Assert.Equal(5.5f, door.transform.position.y, 2);
             Assert.Equal(2, em.currentFloor);
             Assert.True(anim.GetBool("MoveUp"));
             Assert.False(anim.GetBool("MoveDown"));
@@ -26,7 +29,7 @@ namespace Tests {
             Assert.True(door.isDoorOpen);
             Assert.False(em.isDoorClosed);
 
-            Play.Run("move Player -20 4.5 0", "wait 4.8");
+            Play.Run("move Player -21.5 4.5 0", "move Player -20 4.5 0", "wait 4.8");
             Assert.True(anim.GetBool("MoveDown"));
             Assert.Equal(4, car.position.y, 2);
             Play.Run("wait 0.4");
@@ -34,6 +37,7 @@ namespace Tests {
             Assert.False(door.isDoorOpen);
             Play.Run("wait 2.2");
             Assert.Equal(0, car.position.y, 2);
+            Assert.Equal(0.5f, player.position.y, 2);
             Assert.Equal(1, em.currentFloor);
             Assert.True(anim.GetBool("MoveUp"));
             Play.Run("wait 5");
