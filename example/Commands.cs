@@ -123,12 +123,17 @@ namespace Example {
             if (!g.activeSelf) return;
             var p = t.position;
             var s = new string(' ', depth * 2) + g.name + " (" + F(p.x) + ", " + F(p.y) + ", " + F(p.z) + ")";
+            var e = t.rotation.eulerAngles;
+            if (e != Vector3.zero) s += " rot(" + F(e.x) + ", " + F(e.y) + ", " + F(e.z) + ")";
             var txt = g.GetComponent<Text>();
             if (txt && txt.enabled) s += " \"" + txt.text.Replace("\n", "\\n") + "\"";
             var btn = g.GetComponent<Button>();
             if (btn) s += btn.IsInteractable() ? " [interactable]" : " [not interactable]";
             var img = g.GetComponent<Image>();
             if (img && img.enabled) s += " color(" + F(img.color.r) + ", " + F(img.color.g) + ", " + F(img.color.b) + ", " + F(img.color.a) + ")";
+            var r = g.GetComponent<Renderer>();
+            var m = r ? r.sharedMaterial : null;
+            if (m != null && m.IsKeywordEnabled("_EMISSION")) { var c = m.GetColor("_EmissionColor"); s += " emission(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ", " + F(c.a) + ")"; }
             if (t is RectTransform rt) {
                 if (rt.localScale.x != 1) s += " scaleX=" + F(rt.localScale.x);
                 if (rt.anchorMax != new Vector2(.5f, .5f)) s += " anchorMaxX=" + F(rt.anchorMax.x);

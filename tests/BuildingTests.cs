@@ -79,6 +79,7 @@ namespace Tests {
         public void RotatorGlowAndParticleSoundDoTheirEffects() {
             Play.Start("Building");
             Play.Run("frames 1");
+            Assert.Contains("Spinner (16.00, 1.00, 0.00) rot(29.98, 2.08, 1.04)", Play.Run("show Spinner"));
             var spin = Play.Find("Spinner").transform;
             Quaternion start = spin.rotation;
             Vector3 up = spin.up;
@@ -99,6 +100,7 @@ namespace Tests {
             var mat = Play.Get<Renderer>("Glow").material;
             Assert.True(mat.IsKeywordEnabled("_EMISSION"));
             Assert.Equal(new Color(4, 2, 1, 1), mat.GetColor("_EmissionColor"));
+            Assert.Contains("Glow (20.00, 1.00, 0.00) emission(4.00, 2.00, 1.00, 1.00)", Play.Run("show Glow"));
         }
     }
 }
