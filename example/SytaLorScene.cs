@@ -1,4 +1,4 @@
-// The SytaLor scene: GameManagerSquad with the SytaLor title in Single mode and its client mech, the mech HUD, SytaLorManager, a Drive object and EnemyBotBorg bots.
+// The SytaLor scene: GameManagerSquad with the SytaLor title in Single mode and its client mech, the mech HUD, SytaLorManager, a Drive object, EnemyBotBorg bots and a bot's projectile.
 using System.Collections.Generic;
 using FENTEDOR;
 using UnityEngine;
@@ -30,6 +30,12 @@ namespace Example {
             });
             Kit.Add<SytaLor.Drive>(Kit.Cube("Drive", null, new Vector3(0, 1, -4), Vector3.one));
             for (int i = 1; i <= 3; i++) Kit.Add<EnemyBotBorg>(Kit.Cube("Borg " + i, null, new Vector3(i * 3 - 6, 1, 8), Vector3.one)).gameObject.tag = "Enemy";
+            // Borg 2's shot, flying at the client mech with damage enough to destroy it.
+            var shot = Kit.Obj("Projectile", (Transform)null, new Vector3(0, 1, 6.5f));
+            shot.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Kit.Add<SphereCollider>(shot, c => c.isTrigger = true);
+            Kit.Add<Rigidbody>(shot, r => r.isKinematic = true);
+            Kit.Add<SimpleProjectile>(shot, p => { p.speed = 2.5f; p.damage = 1000; });
         }
 
         static CanvasMech Hud() {

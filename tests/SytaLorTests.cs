@@ -22,7 +22,8 @@ namespace Tests {
             var mech = Play.Get<Mech>("Client Mech");
             Assert.Same(Game.s.client, mech.ownerPlayer);
             Assert.Null(Play.Find("Mission Failed Panel"));
-            mech.Damage(1000);
+            Play.Run("wait 2.5"); // Borg 2's projectile reaches the mech
+            Assert.Null(Play.Find("Projectile"));
             Assert.False(mech.isAlive);
             Play.Run("wait 3");
             Assert.Equal("SytaLor", SceneManager.GetActiveScene().name);
