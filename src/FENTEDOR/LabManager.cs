@@ -230,7 +230,7 @@ namespace FENTEDOR
 
         Dictionary<int, LabEquipGrid> GetEquipGridDicFor(Transform equipPanelsContainer)
         {
-            var slotsList = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>();
+            var slotsList = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>(true);
             Dictionary<int, LabEquipGrid> dic = new Dictionary<int, LabEquipGrid>();
             foreach (var eqGrid in slotsList)
             {
@@ -274,9 +274,6 @@ namespace FENTEDOR
                 ShowItem(item, buffCounter);
                 buffCounter++;
             }
-            // The unequipped weapon grid is emptied again after filling. Its occupancy is not
-            // kept, only the icon positions.
-            unequipedSlotsGridWeapons.RemoveAllItems();
         }
 
         void ShowItem(LabItem itemIconPrefab, int inventoryID)
@@ -287,7 +284,7 @@ namespace FENTEDOR
             Transform equipPanelsMoreInfo = null;
             if (itemIconPrefab.type == ItemType.Weapon)
             {
-                equipPanelsMoreInfo = equipPanelsBody;
+                equipPanelsMoreInfo = equipPanelsBody.GetChild(curModelID);
             }
             else if (itemIconPrefab.type == ItemType.Buff)
             {
