@@ -137,13 +137,13 @@ namespace Example {
 
         public static void Aim(GameObject go) => Kit.Add<AimSelector>(go);
 
-        public static void Projectile(string name, Vector3 pos) {
+        public static SimpleProjectile Projectile(string name, Vector3 pos) {
             var fx = Host.Prefab(name + " Explosion");
             Kit.Add<AudioSource>(fx, a => a.clip = new AudioClip("explosion", 1));
             var go = Kit.Obj(name, (Transform)null, pos);
             Kit.Add<SphereCollider>(go, c => c.isTrigger = true);
             Kit.Add<Rigidbody>(go, r => r.isKinematic = true);
-            Kit.Add<SimpleProjectile>(go, p => { p.speed = 8; p.damage = 20; p.explodeFxPrefab = fx; });
+            return Kit.Add<SimpleProjectile>(go, p => { p.speed = 8; p.damage = 20; p.explodeFxPrefab = fx; });
         }
     }
 }

@@ -28,11 +28,9 @@ namespace Example {
             Kit.Add<SytaLor.Drive>(Kit.Cube("Drive", null, new Vector3(0, 1, -4), Vector3.one));
             for (int i = 1; i <= 3; i++) Kit.Add<EnemyBotBorg>(Kit.Cube("Borg " + i, null, new Vector3(i * 3 - 6, 1, 8), Vector3.one)).gameObject.tag = "Enemy";
             // Borg 2's shot, flying at the client mech with damage enough to destroy it.
-            var shot = Kit.Obj("Projectile", (Transform)null, new Vector3(0, 1, 6.5f));
+            var shot = BattleParts.Projectile("Projectile", new Vector3(0, 1, 6.5f));
             shot.transform.rotation = Quaternion.Euler(0, 180, 0);
-            Kit.Add<SphereCollider>(shot, c => c.isTrigger = true);
-            Kit.Add<Rigidbody>(shot, r => r.isKinematic = true);
-            Kit.Add<SimpleProjectile>(shot, p => { p.speed = 2.5f; p.damage = 1000; });
+            shot.speed = 2.5f; shot.damage = 1000;
         }
 
         static CanvasMech Hud() {

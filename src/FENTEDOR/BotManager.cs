@@ -104,17 +104,6 @@ namespace FENTEDOR
 				nextBotTakeTurn();
 		}
 
-		bool anyBotControllable ()
-		{
-			foreach(PlayerEntity bot in bots)
-			{
-				if(bot.isControllable())
-					return true;
-			}
-			print("No Bot is Controllable!");
-			return false;
-		}
-
 		PlayerEntity getClosestBot (Vector3 pos, out float closestDist)
 		{
 			PlayerEntity target = null;

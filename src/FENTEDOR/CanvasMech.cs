@@ -257,7 +257,7 @@ namespace FENTEDOR {
 			updateTemperature(newMech.temperature);
 			updateCharge(ChargeType.Motor, newMech.motorEnergy);
 			if (newMech.gunventory) updateCharge(ChargeType.Weapons, newMech.gunventory.weaponsEnergy / 100f);
-			clientHealthbar.transform.localScale = new Vector3(Mathf.Clamp01(newMech.health / newMech.maxHealth), 1f, 1f);
+			updateHealth(newMech.health / newMech.maxHealth);
 			if (!inited) init();
 			updateAvailableGunBtns();
 		}
@@ -388,6 +388,11 @@ namespace FENTEDOR {
 			// Input is a percentage 0-100; 75 becomes anchorMax.x 0.75, filling three quarters of
 			// the bar.
 			temperaturRect.anchorMax = new Vector2(newTempPerc * 0.01f, 1);
+		}
+
+		// The health bar x scale is the fraction of max health, clamped to 0..1.
+		public void updateHealth (float perc) {
+			clientHealthbar.transform.localScale = new Vector3(Mathf.Clamp01(perc), 1f, 1f);
 		}
 
 		// Set recharge bar

@@ -230,9 +230,7 @@ namespace FENTEDOR {
             }
 
             if (CanvasMech.s.curClientMech == this && CanvasMech.s.clientHealthbar) {
-                // The health bar x scale is health over maxHealth, clamped to 0..1.
-                CanvasMech.s.clientHealthbar.transform.localScale = new Vector3(
-                    Mathf.Clamp01(health / maxHealth), 1f,1f); // 1.0 = max health
+                CanvasMech.s.updateHealth(health / maxHealth); // 1.0 = max health
             }
         }
 

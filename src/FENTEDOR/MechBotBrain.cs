@@ -59,14 +59,12 @@ namespace FENTEDOR {
 
             var idealEnemyTarget = getIdealEnemtyTarget();
 
-            // A bot with no client mech in sight ends its turn.
-            if (!idealEnemyTarget) {
-                mech.finishTurn();
-                yield break;
-            }
-
             if (idealEnemyTarget) {
                 mech.targetEnemy(idealEnemyTarget);
+            } else {
+                // A bot with no client mech in sight ends its turn.
+                mech.finishTurn();
+                yield break;
             }
 
             if (mech.abilitySettings.canMove) {
