@@ -89,6 +89,16 @@ namespace Tests {
             Assert.Equal(5, a.slotIndex);
             Play.Run("drag \"Cannon Icon(Clone)\" Weapon2", "frames 1");
             Assert.Equal("Weapon1", Icon("Cannon").equipSlot.name);
+
+            // A gun taken off and put back on comes off again, and its cell is free for another.
+            Play.Run("drag \"Blaster Icon(Clone)\" ScoutLeft1", "frames 1", "drag \"Blaster Icon(Clone)\" Weapon5", "frames 1");
+            Assert.Equal(0, Guns("Scout", "Left"));
+            Play.Run("drag \"Grenade Icon(Clone)\" ScoutLeft1", "frames 1");
+            Assert.Equal("ScoutLeft1", Icon("Grenade").equipSlot.name);
+            Assert.Equal(1, Guns("Scout", "Left"));
+            // A gun never equipped moves within the unequipped grid.
+            Play.Run("drag \"Cannon Icon(Clone)\" Weapon6", "frames 1");
+            Assert.Equal("Weapon6", Icon("Cannon").equipSlot.name);
         }
 
         [Fact]

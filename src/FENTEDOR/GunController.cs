@@ -32,6 +32,7 @@ namespace FENTEDOR {
 
 		// Take the gun off its owner.
 		public void Drop() {
+			if (!owner) return;
 			if (owner.gunventory) owner.gunventory.UnEquipGun(gun);
 			else owner.Drop(gun);
 		}

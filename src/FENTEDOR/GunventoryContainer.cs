@@ -62,6 +62,7 @@ namespace FENTEDOR {
 		}
 
 		public void UnEquipGun(Item item) {
+			if (!item) return;
 			GunController gc = item.GetComponent<GunController>();
 			gunControllers.Remove(gc);
 			if (curEquippedGunController == gc) curEquippedGunController = null;
