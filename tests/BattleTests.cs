@@ -48,7 +48,12 @@ namespace Tests {
             Assert.True(M("Brute").selectCircle.activeSelf && !M("Scout").selectCircle.activeSelf);
             Assert.Equal("CannonCrouch", Txt("Gun 1/Stats/Name") + Txt("Crouch Btn/Text"));
             Assert.Null(F("Gun 2"));
-            R("click End Turn Btn");
+            var errors = "";
+            Application.logMessageReceived += (c, st, t) => errors += t == LogType.Log ? "" : c;
+            Press(10, 0);
+            R("click End Turn Btn", "key C", "wait 1");
+            Assert.Equal("", errors);
+            Assert.Equal(-20, M("Brute").tf.position.z, 1);
             Assert.True(!F("Turn Panel") && !GameManagerSquad.s.isClientSquadTurn);
         }
 

@@ -169,6 +169,7 @@ namespace FENTEDOR{
             }
             if( activeTurnMech ) {
                 activeTurnMech.unSelect();
+                activeTurnMech.mechControl?.cleanUIObjs();
             }
             finishTurnChanger();
             isClientSquadTurn = false;

@@ -218,6 +218,9 @@ public class MechControl : MonoBehaviour
     }
 
 	public void cleanUIObjs(){
+		// A path preview still waiting for Move or C ends with the turn.
+		if(prevDoWaitForDestinationConfirm != null)
+			StopCoroutine(prevDoWaitForDestinationConfirm);
 		foreach(GameObject go in pathObjs){
 			Destroy(go);
 		}
