@@ -50,6 +50,10 @@ namespace Tests {
             Play.Run("press", "frames 1", "release", "frames 1", "press", "wait 2");
             Assert.False(bot.isAlive || bot.GetComponent<Collider>().enabled);
             Assert.Equal("", errors);
+            int deaths = 0;
+            bot.OnDeath.AddListener(() => deaths++);
+            bot.addHealth(-10);
+            Assert.Equal(0, deaths);
         }
 
         [Fact]

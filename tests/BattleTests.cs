@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using FENTEDOR;
 using UnityEngine;
@@ -33,6 +34,12 @@ namespace Tests {
             Assert.Equal("Battle", Scene);
             Assert.Equal("Cannon", Txt("Gun 1/Stats/Name"));
             Assert.Single(M("Scout").gunventory.gunControllers);
+            // A Battle loaded again: the first canvas no longer hears the turn lock of a shot.
+            var errors = "";
+            Application.logMessageReceived += (c, st, t) => errors += t == LogType.Log ? "" : c;
+            R("click Menu Btn", "frames 3", "click Play", "frames 3", "click Apply", "frames 3");
+            R("point Bot 1", "press", "frames 1", "release", "frames 40", "click Gun 1", "wait 1");
+            Assert.Equal("", errors);
         }
 
         [Fact]
@@ -149,6 +156,10 @@ namespace Tests {
             Assert.Equal("You", Txt("Scout/NametagPos/Nametag(Clone)/Name"));
             Assert.Contains("color(1.00, 0.30, 0.30, 0.15)", R("show Bot 1/NametagPos"));
             Assert.Null(F("CamBlocker"));
+            var blocker = Host.Roots().First(g => g.name == "CamBlocker");
+            blocker.layer = LayerMask.NameToLayer("Enemy");
+            R("frames 1");
+            Assert.True(blocker.activeSelf);
             scout.addHealth(-50, InjuryCause.Projectile);
             Assert.Equal(0.6f, F("Canvas/Health Bar/Fill").transform.localScale.x, 3);
             Assert.Equal(0.6f, scout.infoPanel.healthRect.localScale.x, 3);
@@ -164,6 +175,9 @@ namespace Tests {
             for (int x = 10; x < 50; x += 10) R($"point {x} 0 0", "frames 1");
             R("release", "frames 30");
             Assert.True((cam.position - before).magnitude > 1);
+            GameData.s.settings.hideBotNames = true;
+            R("wait 1");
+            Assert.Equal("", Txt("Bot 1/NametagPos/Nametag(Clone)/Name"));
         }
 
         [Fact]

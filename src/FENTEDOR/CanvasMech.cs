@@ -61,11 +61,20 @@ namespace FENTEDOR {
 		private UnityAction OnStopTravelingToGoalHandler;
 		private UnityAction OnGunFiredHandler;
 		private UnityAction OnGunFireFailedHandler;
+		private UnityAction OnStartLockHandler, OnStopLockHandler, OnStartedDraggingScreenHandler, OnStoppedDraggingScreenHandler;
 		private int curGunIndex;
 
 		private void Awake () {
 			CanvasMech.s = this;
 			canvasRect = transform.GetComponent<RectTransform>();
+		}
+
+		void OnDestroy () {
+			// The lock and screen drag events are static: a Battle loaded again must not reach this canvas.
+			LockTurnWhileAlive.OnStartLock.RemoveListener(OnStartLockHandler);
+			LockTurnWhileAlive.OnStopLock.RemoveListener(OnStopLockHandler);
+			MechControl.OnStartedDraggingScreen.RemoveListener(OnStartedDraggingScreenHandler);
+			MechControl.OnStoppedDraggingScreen.RemoveListener(OnStoppedDraggingScreenHandler);
 		}
 
 		void Start () {
@@ -113,13 +122,13 @@ namespace FENTEDOR {
 				i ++;
 			}
 
-			LockTurnWhileAlive.OnStartLock.AddListener(() => {
+			LockTurnWhileAlive.OnStartLock.AddListener(OnStartLockHandler = () => {
 				if (GameManagerSquad.s.isClientSquadTurn) {
 					disableAllGunBtns();
 				}
 			});
 
-			LockTurnWhileAlive.OnStopLock.AddListener(() => {
+			LockTurnWhileAlive.OnStopLock.AddListener(OnStopLockHandler = () => {
 				if (GameManagerSquad.s.isClientSquadTurn) {
 					StartCoroutine(reviveGunBtnsWhenReady());
 				}
@@ -186,10 +195,10 @@ namespace FENTEDOR {
 			GameManagerSquad.s.OnClientSelectedNewTarget.AddListener(updateAvailableGunBtns);
 			GameManagerSquad.s.OnClientPositionChanged.AddListener(updateAvailableGunBtns);
 			// Hide the personal UI whenever the modelrotator is spinning the camera
-			MechControl.OnStartedDraggingScreen.AddListener(() => {
+			MechControl.OnStartedDraggingScreen.AddListener(OnStartedDraggingScreenHandler = () => {
 				activeTurnPanel.SetActive(false);
 			});
-			MechControl.OnStoppedDraggingScreen.AddListener(() => {
+			MechControl.OnStoppedDraggingScreen.AddListener(OnStoppedDraggingScreenHandler = () => {
 				activeTurnPanel.SetActive(GameManagerSquad.s.isClientSquadTurn);
 			});
 		}

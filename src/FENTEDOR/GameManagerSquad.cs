@@ -434,7 +434,7 @@ namespace FENTEDOR{
 
 
         public List<Mech> getAllMechs( Mech exclude = null, TeamName excludeTeam = TeamName.None, bool includeDead = false, bool includeShielded = true ) {
-            if( exclude == null && excludeTeam == TeamName.None ) {
+            if( exclude == null && excludeTeam == TeamName.None && includeDead && includeShielded ) {
                 return Mech.mechs;
             }
 

@@ -99,11 +99,11 @@ namespace FENTEDOR {
 
         void ColorSlots( int slotIndex, LabItem labItem, Color clr ) {
 
-            // Shapes running off the grid edge colour nothing.
+            // Shapes running off the grid edge colour nothing, nor do layout cells with no slot.
             if( GetIndicesForItemAt( slotIndex, labItem.itemPrefab, out int[] indices ) ) {
                 foreach( int index in indices ) {
                     print( this + ": slotIndex=" + slotIndex + "  i=" + index + " / " + slots.Length );
-                    slots[index].img.color = clr;
+                    if( index < slots.Length ) slots[index].img.color = clr;
                 }
             }
         }

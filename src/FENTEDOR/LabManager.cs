@@ -198,7 +198,8 @@ namespace FENTEDOR
 
         void ReleaseCurDraggingItemToSlot(LabEquipSlot occupySlot, bool moveToPrevPos = false)
         {
-            occupySlot.equipGrid.OccupyItemToIndex(occupySlot.index, curDraggingLabItem);
+            // An icon that never found a fitting slot has none to go back to.
+            if (occupySlot) occupySlot.equipGrid.OccupyItemToIndex(occupySlot.index, curDraggingLabItem);
             curDraggingLabItem.LockIntoPosition(moveToPrevPos);
             curDraggingLabItem = null;
         }

@@ -54,7 +54,7 @@ namespace FENTEDOR {
                 if (mech.ownerPlayer.curMech != null && mech.ownerPlayer.curMech != mech)
                     mech.ownerPlayer.curMech.ejectPlayer();
 
-                mech.ownerPlayer.curMech.insertPlayer(mech.ownerPlayer, false);
+                mech.insertPlayer(mech.ownerPlayer, false);
             }
 
             var idealEnemyTarget = getIdealEnemtyTarget();

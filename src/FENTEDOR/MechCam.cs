@@ -151,7 +151,7 @@ namespace FENTEDOR
 
             //Impose Offset
             RaycastHit hit;
-            if (Physics.Raycast(aimTarget.position+(dirToCam*adjustPosStartRayDist), dirToCam, out hit, (int)GameData.s.settings.bulletLayerMask))
+            if (Physics.Raycast(aimTarget.position+(dirToCam*adjustPosStartRayDist), dirToCam, out hit, Mathf.Infinity, (int)GameData.s.settings.bulletLayerMask))
             {
                 if (adjustPosEnabled)
                 {

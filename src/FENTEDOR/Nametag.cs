@@ -31,9 +31,12 @@ namespace FENTEDOR {
             if (nameText == null)
                 return;
 
-            // With bot names hidden, a bot's tag is never updated after setup.
-            if (player.isBot && GameData.s.settings.hideBotNames)
+            // With bot names hidden, a bot's tag is blanked and never updated again.
+            if (player.isBot && GameData.s.settings.hideBotNames) {
+                nameText.text = "";
+                bgImg.enabled = false;
                 return;
+            }
 
             // When names are not always shown, the countdown runs down by updateFreq per call and
             // the name is blanked once it reaches zero.

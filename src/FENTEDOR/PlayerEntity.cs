@@ -545,13 +545,13 @@ namespace FENTEDOR
 		}
 
 		/// <summary>
-		/// Negative amounts are damage. Healing is ignored at full health, and with a player aboard
-		/// nothing applies once dead.
+		/// Negative amounts are damage. Healing is ignored at full health, and nothing applies once
+		/// dead (death ejects the player).
 		/// </summary>
 		public virtual void addHealth (float amount, InjuryCause injuryCause = InjuryCause.None, PlayerEntity causedByPentity = null)
 		{
 			if (amount > 0 && health >= maxHealth) return;
-			if (hasPlayer)
+			if (hasPlayer || !isAlive)
 			{
 				if (!isAlive || health <= 0) return;
 			}

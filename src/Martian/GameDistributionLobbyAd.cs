@@ -12,6 +12,12 @@ public class GameDistributionLobbyAd : MonoBehaviour
         GameDistribution.OnPauseGame += OnPauseGame;
     }
 
+    void OnDestroy()
+    {
+        GameDistribution.OnResumeGame -= OnResumeGame;
+        GameDistribution.OnPauseGame -= OnPauseGame;
+    }
+
     public void OnResumeGame()
     {
         AudioListener.volume = 1;
