@@ -405,13 +405,13 @@ namespace FENTEDOR {
 		}
 
 		// Set recharge bar
-		public void updateGunRecharge (int num, float perc) {
+		public void updateGunRecharge (int index, float perc) {
 			// Indices past the bars built in Start are ignored instead of throwing.
-			if (num >= gunRechargeRects.Count) {
+			if (index >= gunRechargeRects.Count) {
 				print("TODO: somehow this gun ID is not within range of the gunRechargeRects!");
 				return;
 			}
-			RectTransform rt = gunRechargeRects[num];
+			RectTransform rt = gunRechargeRects[index];
 			// perc is a 0-1 fraction applied to the x scale; 0.5 draws the bar at half width.
 			rt.localScale = rt.localScale.newX(perc);
 		}

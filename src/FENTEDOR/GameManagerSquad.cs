@@ -47,8 +47,8 @@ namespace FENTEDOR{
         public bool isMouseHoveringAnySelectable {
             get {
                 foreach( PlayerEntity botPlayerEntity in BotManager.s.bots ) {
-                    Mech b = botPlayerEntity as Mech;
-                    if( b.mechControl.isHovering ){
+                    Mech botMech = botPlayerEntity as Mech;
+                    if( botMech.mechControl.isHovering ){
                         return true;
                     }
                 }
@@ -110,7 +110,7 @@ namespace FENTEDOR{
             }
             
             if( CanvasMech.s ) {
-                CanvasMech.s.OnClientDefendBtnClicked.AddListener( handleCientDefendAction );
+                CanvasMech.s.OnClientDefendBtnClicked.AddListener( handleClientDefendAction );
                 CanvasMech.s.OnClientCrouchBtnClicked.AddListener( handleClientCrouchAction );
                 CanvasMech.s.OnClientHealthDropBtnClicked.AddListener( handleClientHealthDropBtnClicked );
                 CanvasMech.s.OnClientMoveBtnClicked.AddListener( handleClientMoveBtnClicked );
@@ -209,7 +209,7 @@ namespace FENTEDOR{
         }
         
         
-        void handleCientDefendAction() {
+        void handleClientDefendAction() {
             activeTurnMech.defendThisTurn();
             clientSelectNextControllableMech();
         }
@@ -324,8 +324,7 @@ namespace FENTEDOR{
 
 
         bool changeTurnLocked() {
-            LockTurnWhileAlive[] lockScripts = FindObjectsOfType<LockTurnWhileAlive>();
-            return lockScripts.Length > 0;
+            return FindObjectsOfType<LockTurnWhileAlive>().Length > 0;
         }
 
         
@@ -409,15 +408,15 @@ namespace FENTEDOR{
         
         public Mech getClosestMech( Vector3 pos, Mech excludeMech = null, TeamName excludeTeam = TeamName.None, bool includeShielded = true ) {
             float closestDist = Mathf.Infinity;
-            Mech minMech = null;
+            Mech closestMech = null;
             foreach( Mech mech in getAllMechs( excludeMech, excludeTeam, false, includeShielded ) ) {
                float dist = Vector3.Distance( pos, mech.tf.position );
                if( dist < closestDist ) {
-                  minMech = mech;
+                  closestMech = mech;
                   closestDist = dist;
                }
             }
-            return minMech;
+            return closestMech;
         }
 
 

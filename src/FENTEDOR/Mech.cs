@@ -358,14 +358,14 @@ namespace FENTEDOR {
 
             base.setAlive(_isAlive);
 
-            Mech cur = Game.s.client.curEntity as Mech;
+            Mech curMech = Game.s.client.curEntity as Mech;
 
             // Dying or reviving always clears this mech's own target.
             enemyTarget = null;
 
             // If the client's current mech is aiming at this one, its target is dropped.
-            if (cur && cur.enemyTarget == this) {
-                cur.unSelectTarget();
+            if (curMech && curMech.enemyTarget == this) {
+                curMech.unSelectTarget();
             }
 
             if (_isAlive)

@@ -31,9 +31,9 @@ public class MechControl : MonoBehaviour
     [System.NonSerialized] public Animator anim;
 	private Transform tf;
 	private Camera cam;
-	private Transform arrowTF;
-	private Vector3 arrowPos;
-	private float arrowSize;
+	private Transform destinationLineTF;
+	private Vector3 destinationLineOffset;
+	private float destinationLineSize;
 
 	private Vector3 selectStartPos;
 	
@@ -134,7 +134,7 @@ public class MechControl : MonoBehaviour
         mech = GetComponent<Mech>();
 		mechNav = GetComponent<MechNav>();
 		navObstacle = GetComponent<NavMeshObstacle>();
-		navType = (GameData.s.settings as GameSettingsMech).navType;
+		navType = gameSettings.navType;
 		anim.logWarnings = false;
 
 		mech.OnFirstTimePlayerInserted.AddListener(init);
@@ -145,11 +145,11 @@ public class MechControl : MonoBehaviour
 			destinationLine = createDestinationLine();
 			destinationLine.SetActive(false);
 
-			arrowTF = destinationLine.transform;
-			arrowSize = arrowTF.localScale.x * tf.localScale.x;
-			arrowPos = arrowTF.localPosition;
+			destinationLineTF = destinationLine.transform;
+			destinationLineSize = destinationLineTF.localScale.x * tf.localScale.x;
+			destinationLineOffset = destinationLineTF.localPosition;
 				
-			arrowTF.parent = null;
+			destinationLineTF.parent = null;
 			arrowDestination.transform.parent = null;
 		}
 	}
@@ -208,8 +208,7 @@ public class MechControl : MonoBehaviour
 			print("OOPS!  curGun is null!");
 			return;
 		}
-		Vector3 aimTargetPos = mech.gunAimTarget.position;
-		curGun.aimPos = aimTargetPos;
+		curGun.aimPos = mech.gunAimTarget.position;
         curGun.controller.fire();
     }
 
@@ -481,8 +480,6 @@ public class MechControl : MonoBehaviour
 					reachedDestination();
 					return;
 				}else{
-					float distleft = (goalPos - tf.position).magnitude;
-
 					float travFor = Time.time - startTravelTime;
 
 					if(!mechNav.agent.enabled){
@@ -593,7 +590,7 @@ public class MechControl : MonoBehaviour
 				if(isHovering){
 					if(!isDraggingDestination){
 						startDraggingDestination();
-					}else if( (GameData.s.settings as GameSettingsMech).allowClientClickSelect){
+					}else if( gameSettings.allowClientClickSelect){
 						mech.ownerSelect();
 					}
 				}
@@ -627,7 +624,7 @@ public class MechControl : MonoBehaviour
 			if(isClientControllable){
 				if(isDraggingDestination){
 					if(navType == NavType.ClickAndDrag){
-						arrowTF.position = tf.position + arrowPos;
+						destinationLineTF.position = tf.position + destinationLineOffset;
 						
 						arrowDestination.SetActive(destinationLine.activeInHierarchy);
 

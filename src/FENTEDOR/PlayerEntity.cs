@@ -215,8 +215,7 @@ namespace FENTEDOR
 
 			foreach (var autoItem in autoPickupItems)
 			{
-				GunHolder holder = null;
-				Pickup(Instantiate(autoItem).GetComponent<Item>(), holder);
+				Pickup(Instantiate(autoItem).GetComponent<Item>());
 			}
 
 			foreach(var clientOnly in clientOnlyComps)
