@@ -94,7 +94,7 @@ namespace Tests {
         public void BotsChooseTheBestScoredClientMechInSight() {
             BattleTests.Start();
             Mech scout = M("Scout"), brute = M("Brute"), bot = M("Bot 1");
-            object Best() => bot.botBrain.GetType().GetMethod("getIdealEnemtyTarget", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bot.botBrain, null);
+            object Best() => bot.botBrain.GetType().GetMethod("getIdealEnemyTarget", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bot.botBrain, null);
             Assert.Same(scout, Best());
             bot.dmgFromPentities[brute] = 5;
             Assert.Same(brute, Best());

@@ -46,16 +46,16 @@ namespace FENTEDOR
 
 		void spawnBots ()
 		{
-			Player bot = new Player();
-			bot.init(PlayerType.Bot, Game.s.client.enemyTeamName, 0);
-			bot.nickname = "Bot";
+			Player botPlayer = new Player();
+			botPlayer.init(PlayerType.Bot, Game.s.client.enemyTeamName, 0);
+			botPlayer.nickname = "Bot";
 			int botSpawnPointIndex = 0;
 
 			foreach(PlayerEntity e in bots)
 			{
 				botSpawnPointIndex++;
 
-				e.assignOwner(bot);
+				e.assignOwner(botPlayer);
 				e.tf.SetAsLastSibling();
 
 				e.OnDeath.AddListener(()=>{

@@ -22,9 +22,9 @@ public class DefendContainer : MonoBehaviour {
 			// Empty loadout slots are skipped.
 			if(defendTemplate == null) continue;
 
-			var tt = Instantiate(defendTemplate.gameObject);
-			tt.transform.parent = this.transform;
-            Defend defInst = tt.GetComponent<Defend>();
+			var defendObj = Instantiate(defendTemplate.gameObject);
+			defendObj.transform.parent = this.transform;
+            Defend defInst = defendObj.GetComponent<Defend>();
             // The owner is set straight after Instantiate, before Start runs and sets the health.
             defInst.assignOwnerEntity( ownerEntity );
 

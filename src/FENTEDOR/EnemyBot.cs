@@ -36,8 +36,8 @@ namespace FENTEDOR
             base.FixedUpdate();
             // The target is brought to the bot's own height, so the bot only turns around the
             // vertical axis.
-            Vector3 target2 = target.position.newY(transform.position.y);
-            transform.LookAt(target2);
+            Vector3 levelTarget = target.position.newY(transform.position.y);
+            transform.LookAt(levelTarget);
             transform.Translate(Vector3.forward * speed * Time.fixedDeltaTime);
         }
     }

@@ -36,14 +36,13 @@ namespace FENTEDOR
             if (distance > maxRange)
                 return 0;
 
-            float dmg       = (baseDmg) * dmgMultiplier;
+            float dmg       = baseDmg * dmgMultiplier;
 
 			if (falloffRateCurve.length > 0)
 			{
 				// Example: base 20, multiplier 1.5, distance 2500 of 10000 samples the curve at
 				// 0.25; a value of 0.8 there yields 24.
-				float timeValue = distance / maxRange;
-				dmg     *= falloffRateCurve.Evaluate(timeValue);
+				dmg     *= falloffRateCurve.Evaluate(distance / maxRange);
 			}
 
             return dmg;

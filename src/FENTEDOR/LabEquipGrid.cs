@@ -121,8 +121,6 @@ namespace FENTEDOR {
                 LabManager.s.curHoverSlot = null;
             }
             
-            LabItem labItemInstance = LabManager.s.curDraggingLabItem;
-
             // Resets every slot using the exited slot's colour, assuming all slots start alike.
             ColorAllSlots( slot.origColor ); 
         }

@@ -36,10 +36,10 @@ namespace FENTEDOR {
             curTab = newTab;
 
             foreach( LabInventoryTab tab in tabs ) {
-                bool b = tab == newTab;
-                tab.img.color = b ? Color.white : Color.grey;
+                bool isSelected = tab == newTab;
+                tab.img.color = isSelected ? Color.white : Color.grey;
                 
-                if( b ) {
+                if( isSelected ) {
                     tab.Open();
                 } else {
                     tab.Close();

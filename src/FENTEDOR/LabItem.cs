@@ -109,12 +109,10 @@ namespace FENTEDOR
 
 		public void LockIntoPosition(bool moveToPrevPos)
 		{
-			Vector3 curPos = transform.position;
-
 			// A rejected drop returns to the last locked position; an accepted one makes the
 			// current position the new fallback.
 			if (moveToPrevPos) transform.position = prevPos;
-			else prevPos = curPos;
+			else prevPos = transform.position;
 		}
 
 		public void AssignGridSlot(LabEquipGrid equipGrid, LabEquipSlot equipSlot)

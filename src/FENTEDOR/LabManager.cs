@@ -88,7 +88,7 @@ namespace FENTEDOR
             LabItem.OnReleaseDrag.AddListener(HandleReleaseDragLabItem);
             LabItem.OnStartDrag.AddListener(HandleStartDragLabItem);
 
-            EquipmentSettings.OnLoadoutChanged.AddListener(HandleLoudoutChange);
+            EquipmentSettings.OnLoadoutChanged.AddListener(HandleLoadoutChange);
         }
 
         void OnDestroy()
@@ -96,12 +96,12 @@ namespace FENTEDOR
             // The drag and loadout events are static: a Garage loaded again must not reach this one.
             LabItem.OnReleaseDrag.RemoveListener(HandleReleaseDragLabItem);
             LabItem.OnStartDrag.RemoveListener(HandleStartDragLabItem);
-            EquipmentSettings.OnLoadoutChanged.RemoveListener(HandleLoudoutChange);
+            EquipmentSettings.OnLoadoutChanged.RemoveListener(HandleLoadoutChange);
         }
 
-        void HandleLoudoutChange()
+        void HandleLoadoutChange()
         {
-            print($"{this}HandleLoudoutChange");
+            print($"{this}HandleLoadoutChange");
             UpdateEquipmentUIForSelectedModel();
         }
 
@@ -231,9 +231,9 @@ namespace FENTEDOR
 
         Dictionary<int, LabEquipGrid> GetEquipGridDicFor(Transform equipPanelsContainer)
         {
-            var slotsList = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>(true);
+            var grids = equipPanelsContainer.GetComponentsInChildren<LabEquipGrid>(true);
             Dictionary<int, LabEquipGrid> dic = new Dictionary<int, LabEquipGrid>();
-            foreach (var eqGrid in slotsList)
+            foreach (var eqGrid in grids)
             {
                 // If two grids share an id, only the first one found is kept.
                 if (!dic.ContainsKey(eqGrid.equipGridID))
@@ -282,17 +282,17 @@ namespace FENTEDOR
             LabItem labItem = Instantiate(itemIconPrefab).gameObject.GetComponent<LabItem>();
             labItem.AssignInventoryID(inventoryID);
 
-            Transform equipPanelsMoreInfo = null;
+            Transform equipPanelsContainer = null;
             if (itemIconPrefab.type == ItemType.Weapon)
             {
-                equipPanelsMoreInfo = equipPanelsBody.GetChild(curModelID);
+                equipPanelsContainer = equipPanelsBody.GetChild(curModelID);
             }
             else if (itemIconPrefab.type == ItemType.Buff)
             {
-                equipPanelsMoreInfo = equipPanelsBuffs;
+                equipPanelsContainer = equipPanelsBuffs;
             }
 
-            var equipGridDic = GetEquipGridDicFor(equipPanelsMoreInfo);
+            var equipGridDic = GetEquipGridDicFor(equipPanelsContainer);
 
             LabEquipGrid panelGrid = null;
             if (itemIconPrefab.type == ItemType.Weapon)
@@ -327,7 +327,7 @@ namespace FENTEDOR
                 // OccupyItemToIndex below still runs with the same index.
                 try
                 {
-                    var xx = panelGrid.slots[equipAssignment.slotIndex];
+                    _ = panelGrid.slots[equipAssignment.slotIndex];
                 }
                 catch
                 {

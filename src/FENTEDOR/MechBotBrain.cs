@@ -57,7 +57,7 @@ namespace FENTEDOR {
                 mech.insertPlayer(mech.ownerPlayer, false);
             }
 
-            var idealEnemyTarget = getIdealEnemtyTarget();
+            var idealEnemyTarget = getIdealEnemyTarget();
 
             if (idealEnemyTarget) {
                 mech.targetEnemy(idealEnemyTarget);
@@ -72,9 +72,9 @@ namespace FENTEDOR {
                 if (idealEnemyTarget != null) {
 
                     // The move goal is 20 world-scaled units ahead of the target's facing.
-                    Vector3 getInFrontOfEnemy = idealEnemyTarget.tf.position + idealEnemyTarget.tf.forward * 20f * GameManagerSquad.s.worldScaleCoef;
+                    Vector3 inFrontOfEnemyPos = idealEnemyTarget.tf.position + idealEnemyTarget.tf.forward * 20f * GameManagerSquad.s.worldScaleCoef;
 
-                    if (mechControl.setBestNavGoalPosNear(getInFrontOfEnemy)) {
+                    if (mechControl.setBestNavGoalPosNear(inFrontOfEnemyPos)) {
 
                         if (mechControl.tryStartTravelToDestination()) {
 
@@ -116,7 +116,7 @@ namespace FENTEDOR {
                         }
 
                     } else {
-                        print(name + " Cannot setBestNavGoalPosNear: " + getInFrontOfEnemy);
+                        print(name + " Cannot setBestNavGoalPosNear: " + inFrontOfEnemyPos);
                     }
                 }
             } else {
@@ -179,7 +179,7 @@ namespace FENTEDOR {
             startTakeTurn();
         }
 
-        Mech getIdealEnemtyTarget() {
+        Mech getIdealEnemyTarget() {
             Mech bestTarget = null;
             float bestScore = float.NegativeInfinity;
 

@@ -51,7 +51,7 @@ namespace FENTEDOR
         /// Mouse position relative to the screen centre, so the centre is (0,0). The halving uses
         /// integer division.
         /// </summary>
-        private Vector2 mousePos { get { return (Vector2)(Input.mousePosition-new Vector3(Screen.width/2,Screen.height/2, 0)); } }
+        private Vector2 mousePos { get { return Input.mousePosition-new Vector3(Screen.width/2,Screen.height/2, 0); } }
 
         void Awake()
         {
@@ -151,7 +151,7 @@ namespace FENTEDOR
 
             //Impose Offset
             RaycastHit hit;
-            if (Physics.Raycast(aimTarget.position+(dirToCam*adjustPosStartRayDist), dirToCam, out hit, Mathf.Infinity, (int)GameData.s.settings.bulletLayerMask))
+            if (Physics.Raycast(aimTarget.position+(dirToCam*adjustPosStartRayDist), dirToCam, out hit, Mathf.Infinity, GameData.s.settings.bulletLayerMask))
             {
                 if (adjustPosEnabled)
                 {
@@ -247,11 +247,11 @@ namespace FENTEDOR
                         timeOfLastDrag = Time.time;
                         Vector2 mouseOffset = (mousePos - prevMousePos) * amount;
                         mouseOffset.x = Mathf.Clamp(mouseOffset.x, -maxRotSpeed, maxRotSpeed);
-                        Vector3 screenScenterPoint = cam.WorldToScreenPoint(targetMech.tf.position);
+                        Vector3 mechScreenPoint = cam.WorldToScreenPoint(targetMech.tf.position);
                         // Adding half the screen height turns mousePos back into pixels to compare
                         // with the mech's screen y. Dragging below the mech reverses the turn
                         // direction.
-                        int isInFront = ((mousePos.y + Screen.height / 2) > screenScenterPoint.y) ? 1 : -1;
+                        int isInFront = ((mousePos.y + Screen.height / 2) > mechScreenPoint.y) ? 1 : -1;
                         if (mouseOffset.sqrMagnitude>0)
                         {
                             isDragging = true;

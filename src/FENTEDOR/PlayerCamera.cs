@@ -71,9 +71,9 @@ namespace FENTEDOR
 
         bool mouseIsOutsideWindow()
         {
-            Vector3 mousePos = cam.ScreenToViewportPoint(Input.mousePosition);
+            Vector3 viewportPos = cam.ScreenToViewportPoint(Input.mousePosition);
 
-            if (mousePos.x < 0 || mousePos.x > 1 || mousePos.y < 0 || mousePos.y > 1)
+            if (viewportPos.x < 0 || viewportPos.x > 1 || viewportPos.y < 0 || viewportPos.y > 1)
             {
                 return true;
             }
