@@ -24,7 +24,7 @@ public class SimpleHealth : MonoBehaviour
     {
         // Assumes health out of 100: 50 gives x scale 0.5.
         var newScale = newHealth / 100f;
-        healthbarTF.transform.localScale = healthbarTF.transform.localScale.newX(newScale);
+        healthbarTF.localScale = healthbarTF.localScale.newX(newScale);
 
         if ( healthTxt )
         {

@@ -55,7 +55,7 @@ public class Admin : MonoBehaviour
             GameObject go = GameObject.Find("ForceField-red");
             if (go != null)
             {
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
             }
             return true;
         }
@@ -65,7 +65,7 @@ public class Admin : MonoBehaviour
             GameObject go = GameObject.Find("ForceField-blue");
             if (go != null)
             {
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
             }
             return true;
         }
@@ -100,9 +100,7 @@ public class Admin : MonoBehaviour
 
     public void clearConsole()
     {
-        CanvasGame cnvGame = CanvasGame.s;
-
-        cnvGame.dbLogTxt.text = "";
+        CanvasGame.s.dbLogTxt.text = "";
     }
 }
 

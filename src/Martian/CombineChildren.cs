@@ -44,12 +44,12 @@ public class CombineChildren : MonoBehaviour
         List<MeshFilter> filters = new List<MeshFilter>();
         // Includes the parent's own MeshFilter; if it matches, its mesh is merged and the parent
         // is deactivated, then reactivated at the end.
-        foreach (MeshFilter go in obj.GetComponentsInChildren<MeshFilter>())
+        foreach (MeshFilter filter in obj.GetComponentsInChildren<MeshFilter>())
         {
 
-            if (go.GetComponent<Renderer>().sharedMaterial == myMaterial)
+            if (filter.GetComponent<Renderer>().sharedMaterial == myMaterial)
             {
-                filters.Add(go);
+                filters.Add(filter);
             }
         }
 

@@ -57,13 +57,13 @@ namespace Martian
                 // If reading the client position throws, skip this step.
                 return;
             }
-            float dist = dir.sqrMagnitude;
+            float sqrDist = dir.sqrMagnitude;
 
-            if(dist < distThresh)
+            if(sqrDist < distThresh)
             {
                 rb.isKinematic = false;
                 // absorbDist is compared with the squared distance, so 50 means about 7.07 units.
-                if(dist < absorbDist)
+                if(sqrDist < absorbDist)
                 {
                     if(absorbSnds.Length > 0)
                         Audio.Play(absorbSnds[Random.Range(0, absorbSnds.Length)], absorbSndVol);

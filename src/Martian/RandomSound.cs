@@ -10,8 +10,7 @@ namespace Martian
         void Start()
         {
             // Needs an AudioSource on this object; the sound is chosen once, on Start.
-            AudioSource source = GetComponent<AudioSource>();
-            Game.s.playRandomSoundtype(type, source);
+            Game.s.playRandomSoundtype(type, GetComponent<AudioSource>());
         }
     }
 }
