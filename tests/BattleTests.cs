@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace Tests {
-    // The Battle's client turn (issue 6): a test per job, and its rules. Start() begins with the assets as shipped.
+    // The Battle's client turn: a test per job, and its rules. Start() begins with the assets as shipped.
     public class BattleTests {
         internal static Mech Start() {
             Assets.Reset();

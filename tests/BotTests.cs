@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests {
-    // The Battle's bots' turn, mission end, salvage and stray projectiles (issue 7), and the rules of target choice and mech lists.
+    // The Battle's bots' turn, mission end, salvage and stray projectiles, and the rules of target choice and mech lists.
     public class BotTests {
         static Mech M(string name) => BattleTests.M(name);
         static object Call(object o, string method, object arg) =>
