@@ -1,6 +1,5 @@
 using FENTEDOR;
 using UnityEngine;
-using GameDistributionNet;
 
 namespace Martian
 {
